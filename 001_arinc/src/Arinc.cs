@@ -10,11 +10,6 @@ namespace arinc
 {
     public partial class LabelCollection : ICollection
     {
-        private int Ct;
-
-        ///<param name="_lLabels"/> List of Label objects.
-        private List<Label> _lLabels;
-        
         ///<summary>Search the LabelCollection for a specific Label/EquipmentID</summary>
         ///<list type="bullet">
         ///<listheader>Returns one of this data:</listheader>
