@@ -29,7 +29,7 @@ namespace arinc429
         private bool watchersSuspended = false;
         private bool watchersStarted;
 
-        private Windows.UI.Xaml.SuspendingEventHandler appSuspendEventHandler;
+        private EventHandler<Windows.ApplicationModel.SuspendingEventArgs> appSuspendEventHandler;
         private EventHandler<Object> appResumeEventHandler;
         private BluetoothLEAdvertisementWatcher watcher;
 
@@ -822,7 +822,7 @@ namespace arinc429
         {
             // The handlers are created here but never attached to any app event, so suspend and
             // resume are not received.
-            appSuspendEventHandler = new Windows.UI.Xaml.SuspendingEventHandler(OnAppSuspension);
+            appSuspendEventHandler = new EventHandler<Windows.ApplicationModel.SuspendingEventArgs>(OnAppSuspension);
             appResumeEventHandler = new EventHandler<Object>(OnAppResume);
         }
 

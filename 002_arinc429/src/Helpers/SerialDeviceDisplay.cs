@@ -4,11 +4,10 @@ using System.ComponentModel;
 using System.Linq;
 using Windows.Devices.Enumeration;
 using Windows.Foundation.Collections;
-using Windows.UI.Xaml.Media.Imaging;
+using System.Windows.Media.Imaging;
 using Windows.Storage.Streams;
 using Windows.Graphics.Imaging;
 using System.CodeDom.Compiler;
-using System.Net.Configuration;
 
 namespace arinc429.Helpers
 {

@@ -1,8 +1,4 @@
-using arinc429.Data;
-using arinc429.Events;
 using arinc429.Helpers;
-using arinc429.Interfaces;
-using arinc429.Pages;
 using FTD2XX_NET;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,9 +1,5 @@
-using arinc429.Models.Communication;
 using arinc429.Models;
 using arinc429.Views.VT429;
-using HamburgerMenu.Core;
-using HamburgerMenu.Helpers;
-using HamburgerMenu.Views;
 using System;
 using System.Linq;
 using System.Windows;

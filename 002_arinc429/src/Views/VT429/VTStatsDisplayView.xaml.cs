@@ -104,7 +104,7 @@ namespace arinc429.Views.VT429
             _done = true;
         }
 
-        private void Grid_PreviewKeyDown(object sender, KeyEventArgs e)
+        private void Grid_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
             // Tab is swallowed so focus moves only through the keypad actions below.
             if (e.Key == Key.Tab)
