@@ -735,6 +735,24 @@ namespace arinc429
             mapDeviceWatchersToDeviceSelector.Add(deviceWatcher, deviceSelector);
         }
 
+        /// <summary>
+        /// The counterpart of AddDeviceWatcher: stops the watchers, detaches their handlers and
+        /// drops them from the map.
+        /// </summary>
+        private void UnsubcribeDeviceWatcher()
+        {
+            if (mapDeviceWatchersToDeviceSelector == null) return;
+            StopDeviceWatchers();
+            foreach (DeviceWatcher deviceWatcher in mapDeviceWatchersToDeviceSelector.Keys)
+            {
+                deviceWatcher.Added -= OnDeviceAdded;
+                deviceWatcher.Removed -= OnDeviceRemoved;
+                deviceWatcher.Updated -= OnDeviceUpdated;
+                deviceWatcher.EnumerationCompleted -= OnDeviceEnumerationComplete;
+            }
+            mapDeviceWatchersToDeviceSelector.Clear();
+        }
+
         private void InitializeDeviceWatchers()
         {
             string deviceSelector = String.Empty;

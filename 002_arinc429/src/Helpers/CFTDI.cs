@@ -141,7 +141,7 @@ namespace arinc429.Helpers
         /// </summary>
         public string SerialNumber
         {
-            // Everything after the first "SN" in the name, e.g. "MineVan-100 SN1234" gives "1234".
+            // Everything after the first "SN" in the name, e.g. "DataX-100 SN1234" gives "1234".
             get { return _name.Contains("SN") ? _name.Substring(_name.IndexOf("SN") + 2) : String.Empty; }
         }
 
@@ -169,7 +169,8 @@ namespace arinc429.Helpers
         private void StartListening(EventWaitHandle waitHandle)
         {
             _done = false;
-            new Thread(() => PortListener(waitHandle)).Start();
+            // A background thread, so that it does not keep the process alive once the window is closed.
+            new Thread(() => PortListener(waitHandle)) { IsBackground = true }.Start();
         }
         private void StopListening(EventWaitHandle waitHandle)
         {
@@ -203,7 +204,7 @@ namespace arinc429.Helpers
                 ldevices.Add(new Device
                 {
                     Index = (int)i,
-                    Name = $"MineVan-100 SN{(devInfo[i].SerialNumber.Length > 4 ? devInfo[i].SerialNumber.Substring(devInfo[i].SerialNumber.Length - 4) : "?")}",
+                    Name = $"DataX-100 SN{(devInfo[i].SerialNumber.Length > 4 ? devInfo[i].SerialNumber.Substring(devInfo[i].SerialNumber.Length - 4) : "?")}",
                     Description = devInfo[i].Description,
                     Id = devInfo[i].ID,
                     SerialNumber = devInfo[i].SerialNumber

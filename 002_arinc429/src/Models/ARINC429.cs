@@ -256,7 +256,7 @@ namespace arinc429.Models
                                 {
                                     if (EngParameter != null)
                                     {
-                                        if (EngParameter.Data == eDataType.Arincbnr)
+                                        if (EngParameter.Data == eDataType.BNR)
                                         {
                                             if ((double)val > EngParameter.Scale.Maximum)
                                                 if (EngParameter.CoarceToRange)
@@ -295,7 +295,7 @@ namespace arinc429.Models
 
                                         // BCD is capped at MaximunBCDvalue(); there is no lower
                                         // cap here.
-                                        if (EngParameter.Data == eDataType.Arincbcd && (double)val > EngParameter.MaximunBCDvalue())
+                                        if (EngParameter.Data == eDataType.BCD && (double)val > EngParameter.MaximunBCDvalue())
                                             val = (decimal)EngParameter.MaximunBCDvalue();
 
                                         // _data keeps the value in the parameter's format, not the
@@ -354,6 +354,35 @@ namespace arinc429.Models
                     NotifyPropertyChanged();
                 }
             }
+        }
+
+        /// <summary>
+        /// The data shown, and typed in, in each format the grids offer, whatever the row's own
+        /// DataFormat: the engineering value through EngParameter, the 19 data bits in hex (bit 11
+        /// first, or bit 29 first) and the whole word in hex.
+        /// </summary>
+        public string EngData
+        {
+            get => GetRealDataEng();
+            set => SetFormattedData(eDataFormat.Engineering, value);
+        }
+
+        public string Hex19LData
+        {
+            get => GetHex19L();
+            set => SetFormattedData(eDataFormat.Hexadecimal19LBits, value);
+        }
+
+        public string Hex19MData
+        {
+            get => GetHex19M();
+            set => SetFormattedData(eDataFormat.Hexadecimal19MBits, value);
+        }
+
+        public string Hex32Data
+        {
+            get => GetArinc429().ToString("X8");
+            set => SetFormattedData(eDataFormat.Hexadecimal32Bits, value);
         }
 
         public string DWord
@@ -1015,7 +1044,7 @@ namespace arinc429.Models
                     {
                         if (EngParameter != null)
                         {
-                            if (EngParameter.Data == eDataType.Arincbnr)
+                            if (EngParameter.Data == eDataType.BNR)
                             {
                                 if ((double)val < EngParameter.Scale.Minimum)
                                     if (EngParameter.CoarceToRange)
@@ -1134,6 +1163,26 @@ namespace arinc429.Models
         {
             if (PropertyChanged != null)
                 this.PropertyChanged.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            if (propertyName == "Data" || propertyName == "SDI" || propertyName == "SSM" || propertyName == "EngParameter" || propertyName.StartsWith("Bit"))
+                RefreshFormattedData();
+        }
+
+        /// <summary>Tells the grids that the data in every format may have changed.</summary>
+        public void RefreshFormattedData()
+        {
+            NotifyPropertyChanged(nameof(EngData));
+            NotifyPropertyChanged(nameof(Hex19LData));
+            NotifyPropertyChanged(nameof(Hex19MData));
+            NotifyPropertyChanged(nameof(Hex32Data));
+        }
+
+        /// <summary>Sets the data from text in the given format, as Data does for a row of that format.</summary>
+        private void SetFormattedData(eDataFormat format, string value)
+        {
+            eDataFormat dataformat = _dataformat;
+            _dataformat = format;
+            Data = value;
+            _dataformat = dataformat;
         }
 
         /// <summary>
@@ -1432,7 +1481,7 @@ namespace arinc429.Models
             {
                 switch (EngParameter.Data)
                 {
-                    case eDataType.Arincbcd:
+                    case eDataType.BCD:
                         if (EngParameter.SigBits != null)
                         {
                             // Above five digits the SDI bits hold the lowest two bits of the last
@@ -1446,7 +1495,7 @@ namespace arinc429.Models
                             bcd = this.BCDToReal(bcd, (byte)EngParameter.SigBits, EngParameter.Padding);
 
                             double BCD = bcd;
-                            bnr = BCD * (double)EngParameter.RealResolution;
+                            bnr = BCD * (double)EngParameter.Resolution;
 
                             // SSM 11 marks a negative BCD value.
                             if (_issm == 0x03) //valor negatiu
@@ -1462,7 +1511,7 @@ namespace arinc429.Models
                             result = (bnr).ToString("F3");
                         }
                         break;
-                    case eDataType.Arincbnr:
+                    case eDataType.BNR:
                         if (EngParameter.SigBits != null)
                         {
                             // Joins the 19 data bits and the two SDI bits into one 21-bit value.
@@ -1498,7 +1547,7 @@ namespace arinc429.Models
                         break;
                     // Shows the raw 21-bit data and SDI value. Example: _idata 1 with SDI 2 shows
                     // "6.000".
-                    case eDataType.Decimal: // el meu sencer
+                    case eDataType.DISC: // el meu sencer
                         bnr = ((_idata << 2) | _isdi);
                         result = (bnr).ToString("F3");
                         break;
@@ -1529,16 +1578,16 @@ namespace arinc429.Models
             {
                 switch (EngParameter.Data)
                 {
-                    case eDataType.Decimal:
+                    case eDataType.DISC:
                         break;
-                    case eDataType.Arincbcd:
+                    case eDataType.BCD:
                         if (EngParameter.Resolution != null && EngParameter.Resolution != 0)
                         {
                             double? d = Math.Abs(value); // Treurem lo valor palmera
                             // Same tenth-of-a-step nudge as in Get429Data, so 0.3 at resolution
                             // 0.1 packs as 3.
-                            d = d + EngParameter.RealResolution / 10; // aumentem lo valor del resolution per mitja dècima poder arreodonir bé el calcul dividit
-                            double tmp_tmp = (double)(d / EngParameter.RealResolution);
+                            d = d + EngParameter.Resolution / 10; // aumentem lo valor del resolution per mitja dècima poder arreodonir bé el calcul dividit
+                            double tmp_tmp = (double)(d / EngParameter.Resolution);
                             tmp = (uint)tmp_tmp;
 
                             dadaBCD = RealToBCD(tmp, (byte)EngParameter.SigBits, EngParameter.Padding);
@@ -1555,7 +1604,7 @@ namespace arinc429.Models
                         }
 
                         break;
-                    case eDataType.Arincbnr:
+                    case eDataType.BNR:
                         if (EngParameter.SigBits != null)
                         {
                             if (EngParameter.SigBits != 0)
@@ -1705,9 +1754,9 @@ namespace arinc429.Models
                     {
                         switch (EngParameter.Data)
                         {
-                            case eDataType.Decimal:
+                            case eDataType.DISC:
                                 break;
-                            case eDataType.Arincbcd:
+                            case eDataType.BCD:
                                 // With no resolution or a zero resolution the BCD value stays 0.
                                 if (EngParameter.Resolution != null && EngParameter.Resolution != 0)
                                 {                                    
@@ -1718,8 +1767,8 @@ namespace arinc429.Models
                                     // gives 3.1, so 3. Dividing 0.3 by 0.1 alone gives
                                     // 2.9999999999999996, which truncates to 2. Values within a
                                     // tenth of a step below the next multiple also round up.
-                                    d = d + EngParameter.RealResolution / 10; // aumentem lo valor del resolution per mitja dècima poder arreodonir bé el calcul dividit
-                                    double tmp_tmp = (double)(d / EngParameter.RealResolution);
+                                    d = d + EngParameter.Resolution / 10; // aumentem lo valor del resolution per mitja dècima poder arreodonir bé el calcul dividit
+                                    double tmp_tmp = (double)(d / EngParameter.Resolution);
                                     tmp = (uint)tmp_tmp;
 
                                     dadaBCD = RealToBCD(tmp, (byte)EngParameter.SigBits, EngParameter.Padding);
@@ -1739,7 +1788,7 @@ namespace arinc429.Models
                                 }
 
                                 break;
-                            case eDataType.Arincbnr:
+                            case eDataType.BNR:
                                 if (EngParameter.SigBits != null)
                                 {
                                     if (EngParameter.SigBits != 0)

@@ -88,11 +88,11 @@ namespace arinc429.Models
 			{
 				// Slope between the two calibration pairs, in volts per count. If any entry is
 				// missing, the last computed value, or the default 0.039122, is kept.
-				if (_fpgamem[(Int32)eFPGAMapMemory.VHighLevel] != null && _fpgamem[(Int32)eFPGAMapMemory.VLowLevel] != null &&
-					_fpgamem[(Int32)eFPGAMapMemory.CHighLevel] != null &&           _fpgamem[(Int32)eFPGAMapMemory.CLowLevel] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA768] != null && _fpgamem[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA256] != null &&
+					_fpgamem[(Int32)eFPGAMapMemory.Cal429DAADCountsAD768] != null &&           _fpgamem[(Int32)eFPGAMapMemory.Cal429DAADCountsAD256] != null)
 				{
-					_vdiv = (_fpgamem[(Int32)eFPGAMapMemory.VHighLevel].Value - _fpgamem[(Int32)eFPGAMapMemory.VLowLevel].Value) /
-						(_fpgamem[(Int32)eFPGAMapMemory.CHighLevel].Value - _fpgamem[(Int32)eFPGAMapMemory.CLowLevel].Value);
+					_vdiv = (_fpgamem[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA768].Value - _fpgamem[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA256].Value) /
+						(_fpgamem[(Int32)eFPGAMapMemory.Cal429DAADCountsAD768].Value - _fpgamem[(Int32)eFPGAMapMemory.Cal429DAADCountsAD256].Value);
 				}
 				return _vdiv;
 			}
@@ -102,11 +102,11 @@ namespace arinc429.Models
 		{
 			get
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.CNullLevel] != null && _fpgamem[(Int32)eFPGAMapMemory.VNullLevel] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.Cal429DAADCountsAD512] != null && _fpgamem[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA512] != null)
 				{
 					// Uses the _vdiv field, not the VDiv property, so VDiv should be read first
 					// for this to reflect current memory. With no memory the default is 512.
-					_offset = _fpgamem[(Int32)eFPGAMapMemory.CNullLevel].Value - (_fpgamem[(Int32)eFPGAMapMemory.VNullLevel].Value / _vdiv);
+					_offset = _fpgamem[(Int32)eFPGAMapMemory.Cal429DAADCountsAD512].Value - (_fpgamem[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA512].Value / _vdiv);
 				}
 				return _offset;
 			}
@@ -140,18 +140,18 @@ namespace arinc429.Models
 				// Content equal to NoData (-1) means the device has not reported this entry. The
 				// getters then fall back to the cached field, while the setters update both the
 				// field and the entry.
-				if (_fpgamem[(Int32)eFPGAMapMemory.ForcePinOutputMode] != null && !(_fpgamem[(Int32)eFPGAMapMemory.ForcePinOutputMode] == null || _fpgamem[(Int32)eFPGAMapMemory.ForcePinOutputMode].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster] != null && !(_fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster] == null || _fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.ForcePinOutputMode].Value == 1;
+					return _fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster].Value == 1;
 				}
 				return _master;
 			}
 			set 
 			{ 
 				_master = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.ForcePinOutputMode] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.ForcePinOutputMode].Content = _master ? 1 : 0;
+					_fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster].Content = _master ? 1 : 0;
 				}
 			}
 		}
@@ -160,18 +160,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.CaretForcedOutMode] != null && !(_fpgamem[(Int32)eFPGAMapMemory.CaretForcedOutMode] == null || _fpgamem[(Int32)eFPGAMapMemory.CaretForcedOutMode].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.LevelShifting] != null && !(_fpgamem[(Int32)eFPGAMapMemory.LevelShifting] == null || _fpgamem[(Int32)eFPGAMapMemory.LevelShifting].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.CaretForcedOutMode].Value == 1;
+					return _fpgamem[(Int32)eFPGAMapMemory.LevelShifting].Value == 1;
 				}
 				return _levelshifting; 
 			}
 			set 
 			{
 				_levelshifting = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.CaretForcedOutMode] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.LevelShifting] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.CaretForcedOutMode].Content = _levelshifting ? 1 : 0;
+					_fpgamem[(Int32)eFPGAMapMemory.LevelShifting].Content = _levelshifting ? 1 : 0;
 				}
 			}
 		}
@@ -234,20 +234,20 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.HighLevelVoltage] != null && !( _fpgamem[(Int32)eFPGAMapMemory.HighLevelVoltage] == null || _fpgamem[(Int32)eFPGAMapMemory.HighLevelVoltage].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel] != null && !( _fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel] == null || _fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.HighLevelVoltage].Value;
+					return _fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel].Value;
 				}
 				return _highvoltage; 
 			}
 			set 
 			{
 				_highvoltage = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.HighLevelVoltage] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel] != null)
 				{
 					// Volts, and times in the rise/fall setters, are stored ×1000 and truncated:
 					// 10 V becomes 10000 and −10 V becomes −10000. Duty cycle is stored unscaled.
-					_fpgamem[(Int32)eFPGAMapMemory.HighLevelVoltage].Content = (int)(_highvoltage * 1000);
+					_fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel].Content = (int)(_highvoltage * 1000);
 				}
 			}
 		}
@@ -256,18 +256,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.LowLevelVoltage] != null && !(_fpgamem[(Int32)eFPGAMapMemory.LowLevelVoltage] == null || _fpgamem[(Int32)eFPGAMapMemory.LowLevelVoltage].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel] != null && !(_fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel] == null || _fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.LowLevelVoltage].Value;
+					return _fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel].Value;
 				}
 				return _lowvoltage; 
 			}
 			set 
 			{
 				_lowvoltage = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.LowLevelVoltage] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.LowLevelVoltage].Content = (int)(_lowvoltage * 1000);
+					_fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel].Content = (int)(_lowvoltage * 1000);
 				}
 			}
 		}
@@ -276,18 +276,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.NullLevelVoltage] != null && !(_fpgamem[(Int32)eFPGAMapMemory.NullLevelVoltage] == null || _fpgamem[(Int32)eFPGAMapMemory.NullLevelVoltage].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel] != null && !(_fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel] == null || _fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.NullLevelVoltage].Value;
+					return _fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel].Value;
 				}
 				return _nulllevel; 
 			}
 			set 
 			{
 				_nulllevel = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.NullLevelVoltage] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.NullLevelVoltage].Content = (int)(_nulllevel * 1000);
+					_fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel].Content = (int)(_nulllevel * 1000);
 				}
 			}
 		}
@@ -316,18 +316,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.HighLevelRiseFallTime] != null && !(_fpgamem[(Int32)eFPGAMapMemory.HighLevelRiseFallTime] == null || _fpgamem[(Int32)eFPGAMapMemory.HighLevelRiseFallTime].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime] != null && !(_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime] == null || _fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.HighLevelRiseFallTime].Value  ;
+					return _fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime].Value  ;
 				}
 				return _highrisefalltime; 
 			}
 			set 
 			{
 				_highrisefalltime = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.HighLevelRiseFallTime] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.HighLevelRiseFallTime].Content = (int)(_highrisefalltime * 1000);
+					_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime].Content = (int)(_highrisefalltime * 1000);
 				}
 			}
 		}
@@ -336,18 +336,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.LowLevelRiseFallTime] != null && !(_fpgamem[(Int32)eFPGAMapMemory.LowLevelRiseFallTime] == null || _fpgamem[(Int32)eFPGAMapMemory.LowLevelRiseFallTime].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime] != null && !(_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime] == null || _fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.LowLevelRiseFallTime].Value  ;
+					return _fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime].Value  ;
 				}
 				return _lowrisefalltime; 
 			}
 			set 
 			{
 				_lowrisefalltime = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.LowLevelRiseFallTime] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.LowLevelRiseFallTime].Content = (int)(_lowrisefalltime * 1000);
+					_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime].Content = (int)(_lowrisefalltime * 1000);
 				}
 			}
 		}
@@ -356,9 +356,9 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFrequency] != null && !(_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFrequency] == null || _fpgamem[(Int32)eFPGAMapMemory.HighSpeedFrequency].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq] != null && !(_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq] == null || _fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.HighSpeedFrequency].Value ;
+					return _fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq].Value ;
 				}
 				return _highspeedfreq;
 			}
@@ -369,9 +369,9 @@ namespace arinc429.Models
 				if (_highspeedfreq != value && value > 0)
 				{
 					_highspeedfreq = value;
-					if (_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFrequency] != null)
+					if (_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq] != null)
 					{
-						_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFrequency].Content = (int)(_highspeedfreq * 1000);
+						_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq].Content = (int)(_highspeedfreq * 1000);
 					}
 				}
 			}
@@ -381,9 +381,9 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFrequency] != null && !(_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFrequency] == null || _fpgamem[(Int32)eFPGAMapMemory.LowSpeedFrequency].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq] != null && !(_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq] == null || _fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.LowSpeedFrequency].Value ;
+					return _fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq].Value ;
 				}
 				return _lowspeedfreq; 
 			}
@@ -392,9 +392,9 @@ namespace arinc429.Models
 				if (_lowspeedfreq != value && value > 0)
 				{
 					_lowspeedfreq = value;
-					if (_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFrequency] != null)
+					if (_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq] != null)
 					{
-						_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFrequency].Content = (int)(_lowspeedfreq * 1000);
+						_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq].Content = (int)(_lowspeedfreq * 1000);
 					}
 				}
 			}
@@ -404,18 +404,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.TXOnOff] != null && !(_fpgamem[(Int32)eFPGAMapMemory.TXOnOff] == null || _fpgamem[(Int32)eFPGAMapMemory.TXOnOff].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.Transmitter429] != null && !(_fpgamem[(Int32)eFPGAMapMemory.Transmitter429] == null || _fpgamem[(Int32)eFPGAMapMemory.Transmitter429].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.TXOnOff].Value == 1;
+					return _fpgamem[(Int32)eFPGAMapMemory.Transmitter429].Value == 1;
 				}
 				return _txonoff; 
 			}
 			set 
 			{
 				_txonoff = value; 
-				if (_fpgamem[(Int32)eFPGAMapMemory.TXOnOff] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.Transmitter429] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.TXOnOff].Content = _txonoff ? 1 : 0;
+					_fpgamem[(Int32)eFPGAMapMemory.Transmitter429].Content = _txonoff ? 1 : 0;
 				}
 			}
 		}
@@ -424,18 +424,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.TX2OnOff] != null && !(_fpgamem[(Int32)eFPGAMapMemory.TX2OnOff] == null || _fpgamem[(Int32)eFPGAMapMemory.TX2OnOff].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.Transmitter2429] != null && !(_fpgamem[(Int32)eFPGAMapMemory.Transmitter2429] == null || _fpgamem[(Int32)eFPGAMapMemory.Transmitter2429].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.TX2OnOff].Value == 1;
+					return _fpgamem[(Int32)eFPGAMapMemory.Transmitter2429].Value == 1;
 				}
 				return _tx2onoff; 
 			}
 			set 
 			{
 				_tx2onoff = value; 
-				if (_fpgamem[(Int32)eFPGAMapMemory.TX2OnOff] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.Transmitter2429] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.TX2OnOff].Content = _tx2onoff ? 1 : 0;
+					_fpgamem[(Int32)eFPGAMapMemory.Transmitter2429].Content = _tx2onoff ? 1 : 0;
 				}
 			}
 		}
@@ -444,18 +444,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.RX1OnOff] != null && !(_fpgamem[(Int32)eFPGAMapMemory.RX1OnOff] == null || _fpgamem[(Int32)eFPGAMapMemory.RX1OnOff].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429] != null && !(_fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429] == null || _fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.RX1OnOff].Value == 1;
+					return _fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429].Value == 1;
 				}
 				return _rx1onoff; 
 			}
 			set 
 			{
 				_rx1onoff = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.RX1OnOff] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.RX1OnOff].Content = _rx1onoff ? 1 : 0;
+					_fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429].Content = _rx1onoff ? 1 : 0;
 				}
 			}
 	}
@@ -465,18 +465,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.RX2OnOff] != null && !(_fpgamem[(Int32)eFPGAMapMemory.RX2OnOff] == null || _fpgamem[(Int32)eFPGAMapMemory.RX2OnOff].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429] != null && !(_fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429] == null || _fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.RX2OnOff].Value == 1;
+					return _fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429].Value == 1;
 				}
 				return _rx2onoff; 
 			}
 			set 
 			{
 				_rx2onoff = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.RX2OnOff] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.RX2OnOff].Content = _rx2onoff ? 1 : 0;
+					_fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429].Content = _rx2onoff ? 1 : 0;
 				}
 			}
 		}
@@ -606,18 +606,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.CaretReceiverMode] != null && !(_fpgamem[(Int32)eFPGAMapMemory.CaretReceiverMode] == null || _fpgamem[(Int32)eFPGAMapMemory.CaretReceiverMode].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.Load429] != null && !(_fpgamem[(Int32)eFPGAMapMemory.Load429] == null || _fpgamem[(Int32)eFPGAMapMemory.Load429].Content == NoData))
 				{
-					return (e429Load)((int)_fpgamem[(Int32)eFPGAMapMemory.CaretReceiverMode].Value);
+					return (e429Load)((int)_fpgamem[(Int32)eFPGAMapMemory.Load429].Value);
 				}
 				return _429load; 
 			}
 			set 
 			{
 				_429load = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.CaretReceiverMode] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.Load429] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.CaretReceiverMode].Content = (int)_429load;
+					_fpgamem[(Int32)eFPGAMapMemory.Load429].Content = (int)_429load;
 				}
 			}
 		}
@@ -700,18 +700,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.NullOneLevelSpread] != null && !(_fpgamem[(Int32)eFPGAMapMemory.NullOneLevelSpread] == null || _fpgamem[(Int32)eFPGAMapMemory.NullOneLevelSpread].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.NullToOne] != null && !(_fpgamem[(Int32)eFPGAMapMemory.NullToOne] == null || _fpgamem[(Int32)eFPGAMapMemory.NullToOne].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.NullOneLevelSpread].Value;
+					return _fpgamem[(Int32)eFPGAMapMemory.NullToOne].Value;
 				}
 				return _nulltoone; 
 			}
 			set 
 			{
 				_nulltoone = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.NullOneLevelSpread] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.NullToOne] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.NullOneLevelSpread].Content = Thresholds(_nulltoone);
+					_fpgamem[(Int32)eFPGAMapMemory.NullToOne].Content = Thresholds(_nulltoone);
 				}
 			}
 		}
@@ -720,18 +720,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.OneNullLevelSpread] != null && !(_fpgamem[(Int32)eFPGAMapMemory.OneNullLevelSpread] == null || _fpgamem[(Int32)eFPGAMapMemory.OneNullLevelSpread].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.OneToNull] != null && !(_fpgamem[(Int32)eFPGAMapMemory.OneToNull] == null || _fpgamem[(Int32)eFPGAMapMemory.OneToNull].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.OneNullLevelSpread].Value;
+					return _fpgamem[(Int32)eFPGAMapMemory.OneToNull].Value;
 				}
 				return _onetonull ; 
 			}
 			set 
 			{
 				_onetonull = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.OneNullLevelSpread] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.OneToNull] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.OneNullLevelSpread].Content = Thresholds(_onetonull);
+					_fpgamem[(Int32)eFPGAMapMemory.OneToNull].Content = Thresholds(_onetonull);
 				}
 			}
 		}
@@ -740,18 +740,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.ZeroNullLevelSpread] != null && !(_fpgamem[(Int32)eFPGAMapMemory.ZeroNullLevelSpread] == null || _fpgamem[(Int32)eFPGAMapMemory.ZeroNullLevelSpread].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.ZeroToNull] != null && !(_fpgamem[(Int32)eFPGAMapMemory.ZeroToNull] == null || _fpgamem[(Int32)eFPGAMapMemory.ZeroToNull].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.ZeroNullLevelSpread].Value;
+					return _fpgamem[(Int32)eFPGAMapMemory.ZeroToNull].Value;
 				}
 				return _zerotonull ; 
 			}
 			set 
 			{
 				_zerotonull = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.ZeroNullLevelSpread] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.ZeroToNull] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.ZeroNullLevelSpread].Content = Thresholds(_zerotonull);
+					_fpgamem[(Int32)eFPGAMapMemory.ZeroToNull].Content = Thresholds(_zerotonull);
 				}
 			}
 		}
@@ -760,18 +760,18 @@ namespace arinc429.Models
 		{
 			get 
 			{
-				if (_fpgamem[(Int32)eFPGAMapMemory.NullZeroLevelSpread] != null && !(_fpgamem[(Int32)eFPGAMapMemory.NullZeroLevelSpread] == null || _fpgamem[(Int32)eFPGAMapMemory.NullZeroLevelSpread].Content == NoData))
+				if (_fpgamem[(Int32)eFPGAMapMemory.NullToZero] != null && !(_fpgamem[(Int32)eFPGAMapMemory.NullToZero] == null || _fpgamem[(Int32)eFPGAMapMemory.NullToZero].Content == NoData))
 				{
-					return _fpgamem[(Int32)eFPGAMapMemory.NullZeroLevelSpread].Value;
+					return _fpgamem[(Int32)eFPGAMapMemory.NullToZero].Value;
 				}
 				return _nulltozero; 
 			}
 			set 
 			{
 				_nulltozero = value;
-				if (_fpgamem[(Int32)eFPGAMapMemory.NullZeroLevelSpread] != null)
+				if (_fpgamem[(Int32)eFPGAMapMemory.NullToZero] != null)
 				{
-					_fpgamem[(Int32)eFPGAMapMemory.NullZeroLevelSpread].Content = Thresholds(_nulltozero);
+					_fpgamem[(Int32)eFPGAMapMemory.NullToZero].Content = Thresholds(_nulltozero);
 				}
 			}
 		}
@@ -790,29 +790,29 @@ namespace arinc429.Models
 		/// </summary>
 		public static void UpdateFPGAMemoryContent()
 		{
-			if(_fpgamem[(Int32)eFPGAMapMemory.ForcePinOutputMode] != null)
+			if(_fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.ForcePinOutputMode].Content = _master ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster].Content = _master ? 1 : 0;
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.CaretForcedOutMode] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.LevelShifting] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.CaretForcedOutMode].Content = _levelshifting ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.LevelShifting].Content = _levelshifting ? 1 : 0;
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.HighLevelVoltage] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.HighLevelVoltage].Content = (int)(_highvoltage * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel].Content = (int)(_highvoltage * 1000);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.LowLevelVoltage] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.LowLevelVoltage].Content = (int)(_lowvoltage * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel].Content = (int)(_lowvoltage * 1000);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.NullLevelVoltage] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.NullLevelVoltage].Content = (int)(_nulllevel * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel].Content = (int)(_nulllevel * 1000);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.DutyCycle] != null)
@@ -820,39 +820,39 @@ namespace arinc429.Models
 				_fpgamem[(Int32)eFPGAMapMemory.DutyCycle].Content = (int)_dutycycle;
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.HighLevelRiseFallTime] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.HighLevelRiseFallTime].Content = (int)(_highrisefalltime * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime].Content = (int)(_highrisefalltime * 1000);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.LowLevelRiseFallTime] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.LowLevelRiseFallTime].Content = (int)(_lowrisefalltime * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime].Content = (int)(_lowrisefalltime * 1000);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFrequency] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFrequency].Content = (int)(_highspeedfreq * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq].Content = (int)(_highspeedfreq * 1000);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFrequency] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFrequency].Content = (int)(_lowspeedfreq * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq].Content = (int)(_lowspeedfreq * 1000);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.TXOnOff] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.Transmitter429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.TXOnOff].Content = _txonoff ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.Transmitter429].Content = _txonoff ? 1 : 0;
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.RX1OnOff] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.RX1OnOff].Content = _rx1onoff ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429].Content = _rx1onoff ? 1 : 0;
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.RX2OnOff] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.RX2OnOff].Content = _rx2onoff ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429].Content = _rx2onoff ? 1 : 0;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.TXSpeed] != null)
@@ -860,34 +860,34 @@ namespace arinc429.Models
 				_fpgamem[(Int32)eFPGAMapMemory.TXSpeed].Content = (int)_txspeed;
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.CaretReceiverMode] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.Load429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.CaretReceiverMode].Content = (int)_429load;
+				_fpgamem[(Int32)eFPGAMapMemory.Load429].Content = (int)_429load;
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.NullOneLevelSpread] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.NullToOne] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.NullOneLevelSpread].Content = Thresholds(_nulltoone);
+				_fpgamem[(Int32)eFPGAMapMemory.NullToOne].Content = Thresholds(_nulltoone);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.OneNullLevelSpread] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.OneToNull] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.OneNullLevelSpread].Content = Thresholds(_onetonull);
+				_fpgamem[(Int32)eFPGAMapMemory.OneToNull].Content = Thresholds(_onetonull);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.ZeroNullLevelSpread] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.ZeroToNull] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.ZeroNullLevelSpread].Content = Thresholds(_zerotonull);
+				_fpgamem[(Int32)eFPGAMapMemory.ZeroToNull].Content = Thresholds(_zerotonull);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.NullZeroLevelSpread] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.NullToZero] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.NullZeroLevelSpread].Content = Thresholds(_nulltozero);
+				_fpgamem[(Int32)eFPGAMapMemory.NullToZero].Content = Thresholds(_nulltozero);
 			}
 
-			if (_fpgamem[(Int32)eFPGAMapMemory.TX2OnOff] != null)
+			if (_fpgamem[(Int32)eFPGAMapMemory.Transmitter2429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.TX2OnOff].Content = _tx2onoff ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.Transmitter2429].Content = _tx2onoff ? 1 : 0;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.TX2Speed] != null)
@@ -928,10 +928,10 @@ namespace arinc429.Models
 		/// </summary>
 		public static int[] GetPulse(ePulseLevel level, int numberofpoints)
 		{
-			double vdiv = (FPGAMemory[(Int32)eFPGAMapMemory.VHighLevel].Value - FPGAMemory[(Int32)eFPGAMapMemory.VNullLevel].Value)/256.0;
-			double offs = (FPGAMemory[(Int32)eFPGAMapMemory.VNullLevel].Value - FPGAMemory[(Int32)eFPGAMapMemory.VLowLevel].Value)/256.0;
-			double _vdiv = ((FPGAMemory[(Int32)eFPGAMapMemory.VHighLevel].Value - FPGAMemory[(Int32)eFPGAMapMemory.VLowLevel].Value)/512.0)/OneLoadMult;
-			double _offs = 512 - (FPGAMemory[(Int32)eFPGAMapMemory.VNullLevel].Value/OneLoadMult/_vdiv);
+			double vdiv = (FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA768].Value - FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA512].Value)/256.0;
+			double offs = (FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA512].Value - FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA256].Value)/256.0;
+			double _vdiv = ((FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA768].Value - FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA256].Value)/512.0)/OneLoadMult;
+			double _offs = 512 - (FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA512].Value/OneLoadMult/_vdiv);
 			int[] output = new int[256];
 			double[] points = new double[numberofpoints];
 			double nv = (NullLevel/_vdiv)+_offs;			//NOMINAL VALUES

@@ -127,27 +127,27 @@ namespace arinc429.Views
                     {
                         // A group that does not parse as hex, or does not fit in an int, stores
                         // 0xFFFFF.
-                        Setting.FPGAMemory[(int) eFPGAMapMemory.POLY1].Content =
+                        Setting.FPGAMemory[(int) eFPGAMapMemory.ProductKey1].Content =
                             int.TryParse(newkey[0], System.Globalization.NumberStyles.HexNumber,
                                     System.Globalization.CultureInfo.InvariantCulture, out i)
                                 ? i
                                 : 0xFFFFF;
-                        Setting.FPGAMemory[(int) eFPGAMapMemory.POLY2].Content =
+                        Setting.FPGAMemory[(int) eFPGAMapMemory.ProductKey2].Content =
                             int.TryParse(newkey[1], System.Globalization.NumberStyles.HexNumber,
                                     System.Globalization.CultureInfo.InvariantCulture, out i)
                                 ? i
                                 : 0xFFFFF;
-                        Setting.FPGAMemory[(int) eFPGAMapMemory.POLY3].Content =
+                        Setting.FPGAMemory[(int) eFPGAMapMemory.ProductKey3].Content =
                             int.TryParse(newkey[2], System.Globalization.NumberStyles.HexNumber,
                                     System.Globalization.CultureInfo.InvariantCulture, out i)
                                 ? i
                                 : 0xFFFFF;
-                        Setting.FPGAMemory[(int) eFPGAMapMemory.POLY4].Content =
+                        Setting.FPGAMemory[(int) eFPGAMapMemory.ProductKey4].Content =
                             int.TryParse(newkey[3], System.Globalization.NumberStyles.HexNumber,
                                     System.Globalization.CultureInfo.InvariantCulture, out i)
                                 ? i
                                 : 0xFFFFF;
-                        Setting.FPGAMemory[(int) eFPGAMapMemory.POLY5].Content =
+                        Setting.FPGAMemory[(int) eFPGAMapMemory.ProductKey5].Content =
                             int.TryParse(newkey[4], System.Globalization.NumberStyles.HexNumber,
                                     System.Globalization.CultureInfo.InvariantCulture, out i)
                                 ? i

@@ -30,12 +30,12 @@ namespace arinc429.Views
         private async void Page_Loaded(object sender, RoutedEventArgs e)
         {
             App.DevAccess.PageHeader = rootPage.PageHeader.Text;
-            this.SelectedDeviceRun.Text = App.DevAccess.Connection == eConnection.Bluetooth ? App.DevAccess.BLEDevice.Name : App.DevAccess.SerialDevice.Name;
+            this.SelectedDeviceRun.Text = App.DevAccess.Connection == eConnection.BLE ? App.DevAccess.BLEDevice.Name : App.DevAccess.SerialDevice.Name;
 
             rdLOFreq.IsChecked = (Setting.RX1Speed == eFreqMode.LO);
             rdHIFreq.IsChecked = (Setting.RX1Speed == eFreqMode.HI);
-            rdCh2LOFreq.IsChecked = (Setting.RX1Speed == eFreqMode.LO);
-            rdch2HIFreq.IsChecked = (Setting.RX1Speed == eFreqMode.HI);
+            rdCh2LOFreq.IsChecked = (Setting.RX2Speed == eFreqMode.LO);
+            rdch2HIFreq.IsChecked = (Setting.RX2Speed == eFreqMode.HI);
 
             rdRCVChannel1.IsChecked = (ReceiverSetting.Channel == eChannels.Channel1);
             rdRCVChannel2.IsChecked = (ReceiverSetting.Channel == eChannels.Channel2);
@@ -291,11 +291,11 @@ namespace arinc429.Views
                                 var arinc = (ReceiverSetting.Capture == eRcvrCapture.Label)
                                 ? viewmodel.Source.Select((arinc, index) => new { arinc, index }).FirstOrDefault(a => a.arinc.Label == data.Value.Label && a.arinc.Channel == data.Value.Channel)
                                 : ReceiverSetting.CaptureLabelSDIChannel == eChannels.Channel1
-                                ? data.Value.Channel.Contains(eChannels.Channel1.ToString())
+                                ? data.Value.Channel.Contains(((int)eChannels.Channel1).ToString())
                                     ? viewmodel.Source.Select((arinc, index) => new { arinc, index }).FirstOrDefault(a => a.arinc.Label == data.Value.Label && a.arinc.SDI == data.Value.SDI && a.arinc.Channel == data.Value.Channel)
                                     : viewmodel.Source.Select((arinc, index) => new { arinc, index }).FirstOrDefault(a => a.arinc.Label == data.Value.Label && a.arinc.Channel == data.Value.Channel)
                                 : ReceiverSetting.CaptureLabelSDIChannel == eChannels.Channel2
-                                   ? data.Value.Channel.Contains(eChannels.Channel2.ToString())
+                                   ? data.Value.Channel.Contains(((int)eChannels.Channel2).ToString())
                                      ? viewmodel.Source.Select((arinc, index) => new { arinc, index }).FirstOrDefault(a => a.arinc.Label == data.Value.Label && a.arinc.SDI == data.Value.SDI && a.arinc.Channel == data.Value.Channel)
                                      : viewmodel.Source.Select((arinc, index) => new { arinc, index }).FirstOrDefault(a => a.arinc.Label == data.Value.Label && a.arinc.Channel == data.Value.Channel)
                                    : viewmodel.Source.Select((arinc, index) => new { arinc, index }).FirstOrDefault(a => a.arinc.Label == data.Value.Label && a.arinc.SDI == data.Value.SDI && a.arinc.Channel == data.Value.Channel);

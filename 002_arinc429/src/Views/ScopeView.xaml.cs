@@ -31,7 +31,7 @@ namespace arinc429.Views
         private async void Page_Loaded(object sender, RoutedEventArgs e)
         {
             App.DevAccess.PageHeader = rootPage.PageHeader.Text;
-            SelectedDeviceRun.Text = App.DevAccess.Connection == eConnection.Bluetooth
+            SelectedDeviceRun.Text = App.DevAccess.Connection == eConnection.BLE
                 ? App.DevAccess.BLEDevice.Name
                 : App.DevAccess.SerialDevice.Name;
             // Both receivers are switched to scope mode before the output modes derived from

@@ -133,7 +133,7 @@ namespace arinc429.Views
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
             App.DevAccess.PageHeader = rootPage.PageHeader.Text;
-            SelectedDeviceRun.Text = App.DevAccess.Connection == Connection.BLE ? App.DevAccess.BLEDevice.Name : App.DevAccess.SerialDevice.Name;
+            SelectedDeviceRun.Text = App.DevAccess.Connection == eConnection.BLE ? App.DevAccess.BLEDevice.Name : App.DevAccess.SerialDevice.Name;
             // Both buttons of each pair are set from Setting. Setting IsChecked raises the Checked
             // handlers, which copy the values back into the view model.
             rdLShiftingYes.IsChecked = Setting.LevelShifting;

@@ -24,7 +24,7 @@ namespace arinc429.Views
             App.DevAccess.PageHeader = rootPage.PageHeader.Text;
             // Shows the name from whichever link Connection selects, even if that link is
             // currently disconnected.
-            SelectedDeviceRun.Text = (App.DevAccess.Connection == Models.eConnection.BLE) ? App.DevAccess.BLEDevice.Name : App.DevAccess.SerialDevice.Name;
+            SelectedDeviceRun.Text = (App.DevAccess.Connection == eConnection.BLE) ? App.DevAccess.BLEDevice.Name : App.DevAccess.SerialDevice.Name;
 
             // Hidden keeps the button's space in the StackPanel, unlike Collapsed, so the other
             // button does not shift position.

@@ -33,7 +33,7 @@ namespace arinc429.Views.DT400H
     {
       App.DevAccess.PageHeader = rootPage.PageHeader.Text;
       // Shows the name of whichever connection, BLE or serial, is active.
-      SelectedDeviceRun.Text = App.DevAccess.Connection == Connections.BLE_Device ? App.DevAccess.BLEDevice.Name : App.DevAccess.SerialDevice.Name;
+      SelectedDeviceRun.Text = App.DevAccess.Connection == eConnection.BLE ? App.DevAccess.BLEDevice.Name : App.DevAccess.SerialDevice.Name;
       if (_mainview == null)
       {
         _mainview = new DTMainView();

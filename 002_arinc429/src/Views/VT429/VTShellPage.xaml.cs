@@ -43,7 +43,7 @@ namespace arinc429.Views.VT429
 
             // The device name comes from the BLE device only when the connection is BLE; any other
             // connection kind reads SerialDevice, which must then be set or this line throws.
-            SelectedDeviceRun.Text = (App.DevAccess.Connection == AccessDeviceBase.eConnection.BLE)
+            SelectedDeviceRun.Text = (App.DevAccess.Connection == eConnection.BLE)
                 ? App.DevAccess.BLEDevice.Name : App.DevAccess.SerialDevice.Name;
 
             // The main view is built once and kept, so returning to this page reuses its state
