@@ -270,9 +270,11 @@ namespace arinc429.Models
                                                             val = (decimal)EngParameter.Scale.Maximum;
                                                     }
                                                     else
-                                                        val = (decimal)EngParameter.Scale.Maximum;
+                                                        val = (decimal)(EngParameter.Scale.Maximum - EngParameter.RealResolution);
                                                 else
-                                                    val = (decimal)EngParameter.Scale.Maximum;
+                                                    // Full scale itself would set the sign bit, so the
+                                                    // largest value a BNR word holds is one step below it.
+                                                    val = (decimal)(EngParameter.Scale.Maximum - EngParameter.RealResolution);
 
                                             if ((double)val < EngParameter.Scale.Minimum)
                                                 if (EngParameter.CoarceToRange)
@@ -1164,16 +1166,32 @@ namespace arinc429.Models
             if (PropertyChanged != null)
                 this.PropertyChanged.Invoke(this, new PropertyChangedEventArgs(propertyName));
             if (propertyName == "Data" || propertyName == "SDI" || propertyName == "SSM" || propertyName == "EngParameter" || propertyName.StartsWith("Bit"))
-                RefreshFormattedData();
+                NotifyFormattedData();
         }
 
         /// <summary>Tells the grids that the data in every format may have changed.</summary>
-        public void RefreshFormattedData()
+        private void NotifyFormattedData()
         {
             NotifyPropertyChanged(nameof(EngData));
             NotifyPropertyChanged(nameof(Hex19LData));
             NotifyPropertyChanged(nameof(Hex19MData));
             NotifyPropertyChanged(nameof(Hex32Data));
+        }
+
+        /// <summary>
+        /// Brings the bits and the Data text up to date with the word after IData was set
+        /// directly, as the receiving side and the views do.
+        /// </summary>
+        public void RefreshFormattedData()
+        {
+            bool ignorechanges = _ignorechanges;
+            _ignorechanges = true;
+            SetBinaryData();
+            _ignorechanges = ignorechanges;
+            UpdatingData = true;
+            Data = GetFormattedData();
+            UpdatingData = false;
+            NotifyFormattedData();
         }
 
         /// <summary>Sets the data from text in the given format, as Data does for a row of that format.</summary>

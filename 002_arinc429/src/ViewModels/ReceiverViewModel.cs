@@ -255,21 +255,26 @@ namespace arinc429.ViewModels
         /// </summary>
         public async Task RemoveDeadLabels()
         {
+            RemoveDeadLabels(Source);
+            await Task.CompletedTask;
+        }
+
+        internal static void RemoveDeadLabels(ObservableCollection<ARINC429> source)
+        {
             DateTime now = DateTime.Now;
-            foreach (ARINC429 row in Source.ToList())
+            foreach (ARINC429 row in source.ToList())
             {
                 double seconds = (now - row.TimeStamp).TotalSeconds;
                 if (seconds > ReceiverSetting.KillTime)
                 {
                     row.RowStatus = eRowStatus.Removed.ToString();
-                    Source.Remove(row);
+                    source.Remove(row);
                 }
                 else if (seconds > ReceiverSetting.MissTime)
                 {
                     row.RowStatus = eRowStatus.Missed.ToString();
                 }
             }
-            await Task.CompletedTask;
         }
 
         /// <summary>Empties the received rows.</summary>

@@ -27,21 +27,21 @@ namespace arinc429.Views.DT400H
             {
                 App.DT400Setup[0] = new DTSetting();
             }
-            App.DT400Setup[0].ONOFF = Setting.RX1OnOff ? eChannelStatus.ON : eChannelStatus.OFF;
-            // Any saved speed other than High maps to Low.
-            App.DT400Setup[0].BusSpeed = Setting.RX1Speed == DT400HSpeed.High ? eDT400HBusSpeed.High : eDT400HBusSpeed.Low;
+            App.DT400Setup[0].ONOFF = Setting.RX1OnOff ? eChannelStatus.Enable : eChannelStatus.Disable;
+            // Any saved speed other than HI maps to 12.5 kHz.
+            App.DT400Setup[0].BusSpeed = Setting.RX1Speed == eFreqMode.HI ? eDT400HBusSpeed.S100 : eDT400HBusSpeed.S12Dot5;
             if (App.DT400Setup[1] == null)
             {
                 App.DT400Setup[1] = new DTSetting();
             }
-            App.DT400Setup[1].ONOFF = Setting.RX2OnOff ? eChannelStatus.ON : eChannelStatus.OFF;
-            App.DT400Setup[1].BusSpeed = Setting.RX2Speed == DT400HSpeed.High ? eDT400HBusSpeed.High : eDT400HBusSpeed.Low;
+            App.DT400Setup[1].ONOFF = Setting.RX2OnOff ? eChannelStatus.Enable : eChannelStatus.Disable;
+            App.DT400Setup[1].BusSpeed = Setting.RX2Speed == eFreqMode.HI ? eDT400HBusSpeed.S100 : eDT400HBusSpeed.S12Dot5;
             if (App.DT400Setup[2] == null)
             {
                 App.DT400Setup[2] = new DTSetting();
             }
-            App.DT400Setup[2].ONOFF = Setting.TXOnOff ? eChannelStatus.ON : eChannelStatus.OFF;
-            App.DT400Setup[2].BusSpeed = Setting.TXSpeed == DT400HSpeed.High ? eDT400HBusSpeed.High : eDT400HBusSpeed.Low;
+            App.DT400Setup[2].ONOFF = Setting.TXOnOff ? eChannelStatus.Enable : eChannelStatus.Disable;
+            App.DT400Setup[2].BusSpeed = Setting.TXSpeed == eFreqMode.HI ? eDT400HBusSpeed.S100 : eDT400HBusSpeed.S12Dot5;
 
         }
         private void Page_Loaded(object sender, System.Windows.RoutedEventArgs e)

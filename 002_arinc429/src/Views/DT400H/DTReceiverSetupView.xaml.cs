@@ -218,7 +218,7 @@ namespace arinc429.Views.DT400H
         /// _ctrlgotfocus decides which field it applies to. Nearly every branch first gives way to
         /// an open help popup or a pending reset.
         /// </summary>
-        public void UpdateUIElement(eKeyBoardActions action, object value)
+        public void UpdateUIElement(eKeyBoardActions action, object value = null)
         {
             int executeparse = 0;
             switch (action)

@@ -430,7 +430,7 @@ namespace arinc429.Views.DT400H
             // Only transmitter properties are handled, only on rows whose label passes IsOctal,
             // and never while App.DevAccess reports the transmission is being cleaned.
             if (Enum.IsDefined(typeof(eDTTransmitterProperties), e.PropertyName) &&
-                a429.Label.IsOctal() && !App.DevAccess.CleanningTransmission)
+                OctalToStringConverter.IsOctal(a429.Label) && !App.DevAccess.CleanningTransmission)
             {
                 var Property = Enum.Parse(typeof(eDTTransmitterProperties), e.PropertyName);
                 if (Property is eDTTransmitterProperties)
@@ -438,9 +438,9 @@ namespace arinc429.Views.DT400H
                     eDTTransmitterProperties props = (eDTTransmitterProperties)Property;
                     switch (props)
                     {
-                        // A change to Str recomputes that row's engineering value and ends the
+                        // A change to Label recomputes that row's engineering value and ends the
                         // add-new-label state set in XMTGrid_BeginningEdit.
-                        case eDTTransmitterProperties.Str:
+                        case eDTTransmitterProperties.Label:
                             await viewmodel.XMT_RefreshEngDataAsync(a429.Index);
                             viewmodel.AddingNewlabel = false;
                             break;
@@ -651,7 +651,7 @@ namespace arinc429.Views.DT400H
         /// Runs one keyboard action against the active channel. Every action except Enter does
         /// nothing while the help tooltip is open.
         /// </summary>
-        public void UpdateUIElement(eKeyBoardActions action, object value)
+        public void UpdateUIElement(eKeyBoardActions action, object value = null)
         {
             switch (action)
             {

@@ -328,7 +328,7 @@ namespace arinc429.Views.DT400H
         /// Updates the values to the UI.
         /// </summary>
         /// <param name="action">The action.</param>
-        public void UpdateUIElement(eKeyBoardActions action, object value)
+        public void UpdateUIElement(eKeyBoardActions action, object value = null)
         {
             int parsevalue;
 
