@@ -252,8 +252,11 @@ namespace arinc429.Helpers
             a429.TimeStamp = now;
             a429.ElapsedTime = elapsed;
             a429.Rate = elapsed.ToString();
+            a429.DWord = word.ToString("X8");
+            a429.Stamp = now.ToString("HH:mm:ss.fff");
+            a429.Status = a429.CalculateInclusiveParity(word) == 1 ? "OK" : "PARITY";
 
-            Count(STATSChannel[channel == "1" ? 0 : 1], a429, word);
+            Count(STATSChannel[channel == "1" ? 0 : 1], a429, word, channel);
             if (!NoParsing)
             {
                 // A new row per word: the views show the received object itself.
@@ -263,10 +266,10 @@ namespace arinc429.Helpers
 
         /// <summary>
         /// The VT429 counts of a channel: the labels seen, the history FIFO, the filter FIFO of the
-        /// words that ReceiverFilter wants, and the words whose parity is not odd. A reset asked
+        /// words that ReceiverFilter wants on that channel, and the words whose parity is not odd. A reset asked
         /// for by the reset menu is done here, before the word is counted.
         /// </summary>
-        private static void Count(STATS stats, ARINC429 a429, uint word)
+        private static void Count(STATS stats, ARINC429 a429, uint word, string channel)
         {
             if (stats.HistoryReset)
             {
@@ -285,11 +288,12 @@ namespace arinc429.Helpers
             stats.Labels[a429.Label] = word.ToString("X8");
             stats.FIFOHistory.Add(a429);
             stats.NumOfWordsInHistoryFIFO = stats.FIFOHistory.Count;
-            if (ReceiverFilter.Mode != eFilterMode.None && (word & ReceiverFilter.Mask) == ReceiverFilter.Wanted)
+            if (ReceiverFilter.Mode != eFilterMode.None && (ReceiverFilter.Channel == eChannels.Both || ((int)ReceiverFilter.Channel).ToString() == channel)
+                && (word & ReceiverFilter.Mask) == ReceiverFilter.Wanted)
             {
                 stats.FIFOFilter.Add(a429);
-                stats.NumOfWordsInFilterFIFO = stats.FIFOFilter.Count;
             }
+            stats.NumOfWordsInFilterFIFO = stats.FIFOFilter.Count;
             if (a429.CalculateInclusiveParity(word) == 0)
             {
                 stats.NumOfWordsWithParityFaults++;

@@ -28,10 +28,10 @@ namespace arinc429.ViewModels.VT429
         /// </summary>
         private int _freqmode = (int)Setting.TXSpeed;
         /// <summary>
-        /// Starts from the stored high-speed time when the mode is HL and from the low-speed time
+        /// Starts from the stored high-speed time when the mode is HI and from the low-speed time
         /// for any other mode, matching what FreqMode reloads on a mode change.
         /// </summary>
-        private double _risefalltime = (int)Setting.TXSpeed == (int)eFreqMode.HL ? Setting.HighRiseFallTime : Setting.LowRiseFallTime;
+        private double _risefalltime = (int)Setting.TXSpeed == (int)eFreqMode.HI ? Setting.HighRiseFallTime : Setting.LowRiseFallTime;
 
         /// <summary>
         /// These label texts are fixed starting strings, not read from Setting, so they can differ
@@ -763,11 +763,11 @@ namespace arinc429.ViewModels.VT429
                     // Its PropertyChanged fires synchronously inside that window, so a handler can
                     // tell a reload driven by the mode change from a user edit.
                     RoutedNotification = true;
-                    // HL loads the stored high-speed time and every other mode loads the low-speed
+                    // HI loads the stored high-speed time and every other mode loads the low-speed
                     // one. Assigning through the property also writes the value back to Setting
-                    // for HL or ML. If the loaded value equals the current one, no notification is
+                    // for HI or LO. If the loaded value equals the current one, no notification is
                     // raised for it.
-                    RiseFallTime = (int)Setting.TXSpeed == (int)eFreqMode.HL ? Setting.HighRiseFallTime : Setting.LowRiseFallTime;
+                    RiseFallTime = (int)Setting.TXSpeed == (int)eFreqMode.HI ? Setting.HighRiseFallTime : Setting.LowRiseFallTime;
                     RoutedNotification = false;
                     // FreqMode is announced after RiseFallTime, so listeners see the new time
                     // before the new mode.
@@ -848,12 +848,12 @@ namespace arinc429.ViewModels.VT429
                 // arrives, not on the mode it was entered under.
                 if (value != _risefalltime) {
                     _risefalltime = value;
-                    // Only HL and ML are written back. In any other mode the new time lives only
+                    // Only HI and LO are written back. In any other mode the new time lives only
                     // in this instance, and the next mode change overwrites it by reloading from
                     // Setting.
                     switch (_freqmode) {
-                        case (int)eFreqMode.HL: Setting.HighRiseFallTime = _risefalltime; break;
-                        case (int)eFreqMode.ML: Setting.LowRiseFallTime = _risefalltime; break;
+                        case (int)eFreqMode.HI: Setting.HighRiseFallTime = _risefalltime; break;
+                        case (int)eFreqMode.LO: Setting.LowRiseFallTime = _risefalltime; break;
                     }
                     NotifyPropertyChanged();
                 }

@@ -802,8 +802,8 @@ namespace arinc429.Views.VT429
                                 viewmodel.RiseFallTimeTextVisible = Visibility.Hidden;
                                 // The limits are read from Setting.TXSpeed when the edit is
                                 // committed, not from the FreqMode value on this page.
-                                double min = (eTXSpeed)Setting.TXSpeed == eTXSpeed.LowSpeed_12_5kbs ? 0.75 : Convert.ToDouble(RiseFallValue.Minimum);
-                                double max = (eTXSpeed)Setting.TXSpeed == eTXSpeed.LowSpeed_12_5kbs ? 2.25 : Convert.ToDouble(RiseFallValue.Maximum);
+                                double min = Setting.TXSpeed == eFreqMode.LO ? 0.75 : Convert.ToDouble(RiseFallValue.Minimum);
+                                double max = Setting.TXSpeed == eFreqMode.LO ? 2.25 : Convert.ToDouble(RiseFallValue.Maximum);
                                 double number2 = viewmodel.RiseFallTimeText.Length > 0 ? (double.TryParse(viewmodel.RiseFallTimeText, out number) ? number : min) : min;
                                 viewmodel.RiseFallTime = number2 >= min && number2 <= max
                                                             ? number2
@@ -937,8 +937,8 @@ namespace arinc429.Views.VT429
                             {
                                 viewmodel.RiseFallTimeVisible = Visibility.Visible;
                                 viewmodel.RiseFallTimeTextVisible = Visibility.Hidden;
-                                double min = (eTXSpeed)Setting.TXSpeed == eTXSpeed.LowSpeed_12_5kbs ? 0.75 : Convert.ToDouble(RiseFallValue.Minimum);
-                                double max = (eTXSpeed)Setting.TXSpeed == eTXSpeed.LowSpeed_12_5kbs ? 2.25 : Convert.ToDouble(RiseFallValue.Maximum);
+                                double min = Setting.TXSpeed == eFreqMode.LO ? 0.75 : Convert.ToDouble(RiseFallValue.Minimum);
+                                double max = Setting.TXSpeed == eFreqMode.LO ? 2.25 : Convert.ToDouble(RiseFallValue.Maximum);
                                 double number2 = viewmodel.RiseFallTimeText.Length > 0 ? (double.TryParse(viewmodel.RiseFallTimeText, out number) ? number : min) : min;
                                 viewmodel.RiseFallTime = number2 >= min && number2 <= max
                                                             ? number2
@@ -1184,8 +1184,8 @@ namespace arinc429.Views.VT429
                                 viewmodel.RiseFallTimeTextVisible = Visibility.Hidden;
                                 // Same narrowed 0.75–2.25 µs window at 12.5 kbs as under Next and
                                 // Enter, so a mouse move commits with the same limits.
-                                double min = (eTXSpeed)Setting.TXSpeed == eTXSpeed.LowSpeed_12_5kbs ? 0.75 : Convert.ToDouble(RiseFallValue.Minimum);
-                                double max = (eTXSpeed)Setting.TXSpeed == eTXSpeed.LowSpeed_12_5kbs ? 2.25 : Convert.ToDouble(RiseFallValue.Maximum);
+                                double min = Setting.TXSpeed == eFreqMode.LO ? 0.75 : Convert.ToDouble(RiseFallValue.Minimum);
+                                double max = Setting.TXSpeed == eFreqMode.LO ? 2.25 : Convert.ToDouble(RiseFallValue.Maximum);
                                 double number2 = viewmodel.RiseFallTimeText.Length > 0 ? (double.TryParse(viewmodel.RiseFallTimeText, out number4) ? number4 : min) : min;
                                 viewmodel.RiseFallTime = number2 >= min && number2 <= max
                                                             ? number2
