@@ -22,6 +22,7 @@ namespace arinc429.Helpers
         private readonly SemaphoreSlim _writelock = new SemaphoreSlim(1, 1);
         private readonly List<byte> _rxbuffer = new List<byte>();
         private readonly Dictionary<string, DateTime> _lastreception = new Dictionary<string, DateTime>();
+        private readonly HashSet<(int, byte)> _queued = new HashSet<(int, byte)>();
         #endregion
 
         #region Properties
@@ -84,12 +85,28 @@ namespace arinc429.Helpers
                 {
                     written = SerialDevice.Write(data);
                 }
+                if (written > 0) CountQueued(data);
             }
             finally
             {
                 _writelock.Release();
             }
             return written;
+        }
+
+        /// <summary>
+        /// Keeps the count of words queued on each transmit channel, as the VT429 statistics show
+        /// it: a queue frame with a rate sets its slot, one with rate 0 clears it.
+        /// </summary>
+        private void CountQueued(byte[] data)
+        {
+            for (int i = 0; i + 8 <= data.Length && (data[i] == (byte)eMessage.SetTx429Queue || data[i] == (byte)eMessage.SetTx2429Queue); i += 8)
+            {
+                (int, byte) slot = (data[i] == (byte)eMessage.SetTx429Queue ? 0 : 1, data[i + 1]);
+                if (data[i + 2] == 0 && data[i + 3] == 0) _queued.Remove(slot); else _queued.Add(slot);
+            }
+            STATSChannel[0].NumOfWordsInTxFIFO = _queued.Count(slot => slot.Item1 == 0);
+            STATSChannel[1].NumOfWordsInTxFIFO = _queued.Count(slot => slot.Item1 == 1);
         }
 
         /// <summary>Turns on the notifications of the BLE notify characteristic, through which the replies arrive.</summary>

@@ -381,14 +381,21 @@ namespace arinc429.ViewModels
             await Task.CompletedTask;
         }
 
-        /// <summary>Sets the engineering value of the rows of a label, which the page then queues.</summary>
+        /// <summary>Sets the engineering value of the rows of a label and queues it to the device.</summary>
         public async Task UpdateDataAsync(string label, string value)
         {
             foreach (ARINC429 row in Source.Where(r => r.Label == label).ToList())
             {
                 row.EngData = value;
+                // The page queues a changed row only when it is not looped, so a looped row's
+                // value is sent here.
+                if (row.IsLoop)
+                {
+                    ushort.TryParse(row.Rate, out ushort rate);
+                    await App.DevAccess.WriteAsync(Message.SendQueue429(row.Channel, (byte)row.Index, row.GetArinc429(), rate));
+                    row.Transmitting = true;
+                }
             }
-            await Task.CompletedTask;
         }
 
         /// <summary>Shows or hides the receiver panel.</summary>

@@ -695,6 +695,16 @@ namespace arinc429.Views
             List<Task> tasks = new List<Task>();
             foreach (var Row in viewmodel.Source.Where(row => row.IsLoop).ToList())
             {
+                // A looped pressure altitude (label 203) can replay the altitudes of an intruders
+                // file instead of its range.
+                OpenFileDialog intruders = new OpenFileDialog { Title = "Open an Intruders File (Cancel loops the range)", Filter = "Intruder Files (*.csv) | *.csv" };
+                if (Row.Label == "203" && intruders.ShowDialog() == true)
+                {
+                    List<Intruder> data = await AccessFile.ReadDataAsync(intruders.FileName);
+                    tasks.Add(RunSimulation(data, int.TryParse(Row.LoopPeriod, out int period) && period > 0 ? period : 1000, rootPage.LoopTokenSource.Token)
+                        .ContinueWith(t => TransmitterSetting.RunningLoop = false));
+                    continue;
+                }
                 var action = new LAction { Data = Row };
                 tasks.Add(Task.Run(async () => await action.Execute(rootPage.LoopTokenSource.Token)));
             }
