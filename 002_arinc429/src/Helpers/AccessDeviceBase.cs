@@ -73,10 +73,12 @@ namespace arinc429.Helpers
                 if (Connection == eConnection.BLE && BLEDevice.IsDeviceConnected && BLEDevice.WriteCharacteristic != null)
                 {
                     int chunk = multipleframes ? BLEDevice.MaxPduSize - BLEDevice.MaxPduSize % 8 : BLEDevice.MaxPduSize;
+                    GattWriteOption option = BLEDevice.WriteCharacteristic.CharacteristicProperties.HasFlag(GattCharacteristicProperties.WriteWithoutResponse)
+                        ? GattWriteOption.WriteWithoutResponse : GattWriteOption.WriteWithResponse;
                     for (int i = 0; i < data.Length; i += chunk)
                     {
                         byte[] part = data.Skip(i).Take(chunk).ToArray();
-                        GattCommunicationStatus status = await BLEDevice.WriteCharacteristic.WriteValueAsync(part.AsBuffer(), GattWriteOption.WriteWithoutResponse);
+                        GattCommunicationStatus status = await BLEDevice.WriteCharacteristic.WriteValueAsync(part.AsBuffer(), option);
                         if (status != GattCommunicationStatus.Success) break;
                         written += part.Length;
                     }
