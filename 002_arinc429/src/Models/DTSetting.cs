@@ -34,6 +34,16 @@ namespace arinc429.Models
         // USB Reporting
         public byte DisplayLines { get; set; }
         public eDT400HXmtFunction Function { get; set; }    // No need to be remanent in memory, HAL level only
+
+        /// <summary>One hex digit (0 to 2, left to right) of EquipmentId, as the setup screens edit it.</summary>
+        public int GetEquipmentIdDigit(int position) => System.Convert.ToInt32(EquipmentId.PadLeft(3, '0').Substring(position, 1), 16);
+
+        public void SetEquipmentIdDigit(int position, int value)
+        {
+            char[] id = EquipmentId.PadLeft(3, '0').ToCharArray();
+            id[position] = value.ToString("X")[0];
+            EquipmentId = new string(id);
+        }
                 
     }
 }

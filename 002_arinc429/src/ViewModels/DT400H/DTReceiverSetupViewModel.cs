@@ -153,12 +153,12 @@ namespace arinc429.ViewModels.DT400H
 
         public int EquipmentIdDigit1
         {
-            get => EquipmentIdDigit(0);
+            get => App.DT400Setup[_channel].GetEquipmentIdDigit(0);
             set
             {
-                if (value != EquipmentIdDigit(0))
+                if (value != App.DT400Setup[_channel].GetEquipmentIdDigit(0))
                 {
-                    SetEquipmentIdDigit(0, value);
+                    App.DT400Setup[_channel].SetEquipmentIdDigit(0, value);
                     NotifyPropertyChanged();
                 }
             }
@@ -166,12 +166,12 @@ namespace arinc429.ViewModels.DT400H
 
         public int EquipmentIdDigit2
         {
-            get => EquipmentIdDigit(1);
+            get => App.DT400Setup[_channel].GetEquipmentIdDigit(1);
             set
             {
-                if (value != EquipmentIdDigit(1))
+                if (value != App.DT400Setup[_channel].GetEquipmentIdDigit(1))
                 {
-                    SetEquipmentIdDigit(1, value);
+                    App.DT400Setup[_channel].SetEquipmentIdDigit(1, value);
                     NotifyPropertyChanged();
                 }
             }
@@ -179,12 +179,12 @@ namespace arinc429.ViewModels.DT400H
 
         public int EquipmentIdDigit3
         {
-            get => EquipmentIdDigit(2);
+            get => App.DT400Setup[_channel].GetEquipmentIdDigit(2);
             set
             {
-                if (value != EquipmentIdDigit(2))
+                if (value != App.DT400Setup[_channel].GetEquipmentIdDigit(2))
                 {
-                    SetEquipmentIdDigit(2, value);
+                    App.DT400Setup[_channel].SetEquipmentIdDigit(2, value);
                     NotifyPropertyChanged();
                 }
             }
@@ -221,15 +221,6 @@ namespace arinc429.ViewModels.DT400H
         public eDT400Channels DTChannel => (eDT400Channels)_channel;
 
         #region Methods
-        private int EquipmentIdDigit(int position) => System.Convert.ToInt32(App.DT400Setup[_channel].EquipmentId.PadLeft(3, '0').Substring(position, 1), 16);
-
-        private void SetEquipmentIdDigit(int position, int value)
-        {
-            char[] id = App.DT400Setup[_channel].EquipmentId.PadLeft(3, '0').ToCharArray();
-            id[position] = value.ToString("X")[0];
-            App.DT400Setup[_channel].EquipmentId = new string(id);
-        }
-
         /// <summary>Shows the setup of the channel now selected.</summary>
         private void Load()
         {

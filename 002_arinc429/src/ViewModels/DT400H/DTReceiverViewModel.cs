@@ -454,7 +454,7 @@ namespace arinc429.ViewModels.DT400H
             {
                 AddXMTRow(row);
             }
-            AddXMTRow(new ARINC429 { Label = NewLabel, Channel = "1", EquipmentId = App.DT400Setup[(int)eDT400Channels.XMT].EquipmentId });
+            AddXMTRow(NewXMTRow());
             await Task.CompletedTask;
         }
 
@@ -464,6 +464,8 @@ namespace arinc429.ViewModels.DT400H
             App.XMTARINC429 = XMTSource.Where(row => OctalToStringConverter.IsOctal(row.Label)).ToList();
             await Task.CompletedTask;
         }
+
+        private static ARINC429 NewXMTRow() => new ARINC429 { Label = NewLabel, Channel = "1", EquipmentId = App.DT400Setup[(int)eDT400Channels.XMT].EquipmentId };
 
         private void AddXMTRow(ARINC429 row)
         {
@@ -486,7 +488,7 @@ namespace arinc429.ViewModels.DT400H
                 row.Index = index;
                 if (!XMTSource.Any(r => r.Label.Contains(NewLabel)))
                 {
-                    AddXMTRow(new ARINC429 { Label = NewLabel, Channel = "1", EquipmentId = App.DT400Setup[(int)eDT400Channels.XMT].EquipmentId });
+                    AddXMTRow(NewXMTRow());
                 }
             }
             EventPropertyOnChanged?.Invoke(sender, e);

@@ -100,12 +100,12 @@ namespace arinc429.ViewModels.DT400H
 
         public int EquipmentIdDigit1
         {
-            get => EquipmentIdDigit(0);
+            get => App.DT400Setup[(int)eDT400Channels.XMT].GetEquipmentIdDigit(0);
             set
             {
-                if (value != EquipmentIdDigit(0))
+                if (value != App.DT400Setup[(int)eDT400Channels.XMT].GetEquipmentIdDigit(0))
                 {
-                    SetEquipmentIdDigit(0, value);
+                    App.DT400Setup[(int)eDT400Channels.XMT].SetEquipmentIdDigit(0, value);
                     NotifyPropertyChanged();
                 }
             }
@@ -113,12 +113,12 @@ namespace arinc429.ViewModels.DT400H
 
         public int EquipmentIdDigit2
         {
-            get => EquipmentIdDigit(1);
+            get => App.DT400Setup[(int)eDT400Channels.XMT].GetEquipmentIdDigit(1);
             set
             {
-                if (value != EquipmentIdDigit(1))
+                if (value != App.DT400Setup[(int)eDT400Channels.XMT].GetEquipmentIdDigit(1))
                 {
-                    SetEquipmentIdDigit(1, value);
+                    App.DT400Setup[(int)eDT400Channels.XMT].SetEquipmentIdDigit(1, value);
                     NotifyPropertyChanged();
                 }
             }
@@ -126,12 +126,12 @@ namespace arinc429.ViewModels.DT400H
 
         public int EquipmentIdDigit3
         {
-            get => EquipmentIdDigit(2);
+            get => App.DT400Setup[(int)eDT400Channels.XMT].GetEquipmentIdDigit(2);
             set
             {
-                if (value != EquipmentIdDigit(2))
+                if (value != App.DT400Setup[(int)eDT400Channels.XMT].GetEquipmentIdDigit(2))
                 {
-                    SetEquipmentIdDigit(2, value);
+                    App.DT400Setup[(int)eDT400Channels.XMT].SetEquipmentIdDigit(2, value);
                     NotifyPropertyChanged();
                 }
             }
@@ -165,15 +165,6 @@ namespace arinc429.ViewModels.DT400H
         #endregion
 
         #region Methods
-        private static int EquipmentIdDigit(int position) => System.Convert.ToInt32(App.DT400Setup[(int)eDT400Channels.XMT].EquipmentId.PadLeft(3, '0').Substring(position, 1), 16);
-
-        private static void SetEquipmentIdDigit(int position, int value)
-        {
-            char[] id = App.DT400Setup[(int)eDT400Channels.XMT].EquipmentId.PadLeft(3, '0').ToCharArray();
-            id[position] = value.ToString("X")[0];
-            App.DT400Setup[(int)eDT400Channels.XMT].EquipmentId = new string(id);
-        }
-
         /// <summary>Puts the transmitter setup back to its defaults, the transmitter off.</summary>
         public void Initialize()
         {
