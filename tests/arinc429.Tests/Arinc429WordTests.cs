@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Xml.Serialization;
 using arinc;
 using arinc429.Helpers;
 using arinc429.Models;
@@ -65,6 +66,31 @@ namespace arinc429.Tests
             ARINC429 outside = Row("001", 1, eEquipement.E002, "9000");
             Assert.Equal("7999.9", outside.EngData);
             Assert.True(outside.OutOfRange);
+        }
+
+        [Fact]
+        public void Hex19LTextIsReadBit11First()
+        {
+            var row = new ARINC429 { Label = "203" };
+            row.Hex19LData = "80000";
+            Assert.Equal(1u, row.IData);
+            Assert.Equal("1", row.Bit11);
+            Assert.Equal("80000", row.Hex19LData);
+            row.Hex19MData = "00003";
+            Assert.Equal(1u, row.IData);
+        }
+
+        [Fact]
+        public void TransmitterFileGivesNoEngineeringParameter()
+        {
+            // A file saved with a parameter: what engineering units a row has is looked up, not read.
+            const string file = "<Transmitter><ArrayOfARINC429><ARINC429><Label>203</Label>" +
+                "<EngParameter><Name>Pressure Altitude</Name><Units>Feet</Units></EngParameter></ARINC429></ArrayOfARINC429></Transmitter>";
+
+            var loaded = (TransmitterFile)new XmlSerializer(typeof(TransmitterFile)).Deserialize(new StringReader(file));
+
+            Assert.Equal("203", Assert.Single(loaded.LARINC429).Label);
+            Assert.Null(loaded.LARINC429[0].EngParameter);
         }
 
         [Fact]

@@ -105,7 +105,14 @@ namespace arinc429.Models
         public short Index
         {
             get => _index;
-            set => _index = value;
+            set
+            {
+                if (value != _index)
+                {
+                    _index = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
         public uint ElapsedTime
         {
@@ -226,6 +233,15 @@ namespace arinc429.Models
                                     _idata = uint.TryParse(_data, System.Globalization.NumberStyles.HexNumber,
                                         System.Globalization.CultureInfo.InvariantCulture,
                                         out _iresult) ? _iresult >> 1 : 0;
+                                    // The 19L text, as GetHex19L writes it, runs the other way:
+                                    // Bit11 first, so "80000" is Bit11 alone.
+                                    if (_dataformat == eDataFormat.Hexadecimal19LBits)
+                                    {
+                                        _iresult = _idata;
+                                        _idata = 0;
+                                        for (int bit = 0; bit < 19; bit++)
+                                            _idata |= ((_iresult >> bit) & 1) << (18 - bit);
+                                    }
                                     SetBinaryData();
                                 }
                                 break;
@@ -808,6 +824,8 @@ namespace arinc429.Models
                 }
             }
         }
+        /// <summary>Looked up from the label database, never read from a file.</summary>
+        [System.Xml.Serialization.XmlIgnore]
         public Parameter EngParameter
         {
             get => _engparameter;
@@ -986,12 +1004,15 @@ namespace arinc429.Models
             get => _equipmentid;
             set
             {
-                _equipmentid = value;
-                // The lookup pads the id to three digits, so "2" looks up "002"; the stored text
-                // stays as given.
-                _equipment = App.LEquipments.FindEquipment(_equipmentid.PadLeft(3, '0'));
-                NotifyPropertyChanged();
-                NotifyPropertyChanged("Equipment");
+                if (value != _equipmentid)
+                {
+                    _equipmentid = value;
+                    // The lookup pads the id to three digits, so "2" looks up "002"; the stored text
+                    // stays as given.
+                    _equipment = App.LEquipments.FindEquipment(_equipmentid.PadLeft(3, '0'));
+                    NotifyPropertyChanged();
+                    NotifyPropertyChanged("Equipment");
+                }
             }
         }
 

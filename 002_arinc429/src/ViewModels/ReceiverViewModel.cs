@@ -244,7 +244,7 @@ namespace arinc429.ViewModels
         internal static void RefreshEngParameter(ARINC429 row)
         {
             Equipment equipment = row.Equipment ?? App.LEquipments.FindEquipment(row.EquipmentId.PadLeft(3, '0'));
-            row.EngParameter = Setting.IsEngUnitsIncluded && OctalToStringConverter.IsOctal(row.Label)
+            row.EngParameter = Setting.IsEngUnitsIncluded && row.Label.Length > 0 && OctalToStringConverter.IsOctal(row.Label)
                 ? App.LLabels.FindParameter(ushort.Parse(row.Label), equipment.Id) : null;
             row.RefreshFormattedData();
         }

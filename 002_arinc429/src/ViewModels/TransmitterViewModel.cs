@@ -27,8 +27,6 @@ namespace arinc429.ViewModels
         private Visibility _stopsimulationvisibility = Visibility.Hidden;
         private Visibility _receivervisibility = Visibility.Hidden;
         private bool _enablelabelsdi = false;
-        private bool _addingnewlabel = false;
-        private bool _runningloop = false;
         #endregion
 
         #region Properties
@@ -254,32 +252,6 @@ namespace arinc429.ViewModels
                 }
             }
         }
-
-        public bool AddingNewlabel
-        {
-            get => _addingnewlabel;
-            set
-            {
-                if (value != _addingnewlabel)
-                {
-                    _addingnewlabel = value;
-                    NotifyPropertyChanged();
-                }
-            }
-        }
-
-        public bool RunningLoop
-        {
-            get => _runningloop;
-            set
-            {
-                if (value != _runningloop)
-                {
-                    _runningloop = value;
-                    NotifyPropertyChanged();
-                }
-            }
-        }
         #endregion
 
         /// <summary>The receiver panel of the page.</summary>
@@ -295,6 +267,8 @@ namespace arinc429.ViewModels
             Source.Clear();
             foreach (ARINC429 row in App.XMTARINC429.Where(row => !row.Label.Contains("Add")))
             {
+                // A row read from a file is given its parameter as a row typed in is.
+                ReceiverViewModel.RefreshEngParameter(row);
                 AddRow(row);
             }
             AddRow(NewRow());
@@ -372,7 +346,8 @@ namespace arinc429.ViewModels
         {
             foreach (ARINC429 row in Source.Where(r => r.Index == index && !r.Label.Contains("Add")).ToList())
             {
-                if (EngAllLabels == Visibility.Visible)
+                // The spinner's id is the rows' own only while it is the one shown ("By label").
+                if (EngAllLabels == Visibility.Hidden)
                 {
                     row.EquipmentId = DisplayHelpers.GetHexValue(EquipmentId);
                 }

@@ -204,6 +204,9 @@ namespace arinc429.Views
         {
             ARINC429 Data = (ARINC429)sender;
             bool itwaschangedchannel = false;
+            // A row is queued only on a channel that the unit has, not while its cell is retyped.
+            if (Data.Channel != "1" && Data.Channel != "2")
+                return;
             if (Enum.IsDefined(typeof(eTransmitterProperties), e.PropertyName))
             {
                 // The Start Loop button shows only when no loop is running, DataFormat is 4, and
@@ -255,7 +258,6 @@ namespace arinc429.Views
                                         case eTransmitterProperties.Label:
                                         case eTransmitterProperties.EquipmentId:
                                             await viewmodel.RefreshEngDataAsync(Data.Index);
-                                            viewmodel.AddingNewlabel = false;
                                             break;
                                         case eTransmitterProperties.Channel:
                                             // When a transmitting row moves to another channel,
@@ -328,7 +330,6 @@ namespace arinc429.Views
                         {
                             case eTransmitterProperties.Label:
                                 await ((ReceiverViewModel)viewmodel.RxViewModel).AddNewSelectLabel();
-                                viewmodel.AddingNewlabel = false;
                                 break;
                         }
         }
@@ -340,14 +341,6 @@ namespace arinc429.Views
         private void rdLOFreq_Checked(object sender, RoutedEventArgs e) => viewmodel.TXSpeed = rdTx1LOFreq.IsChecked == true ? eFreqMode.LO : eFreqMode.HI;
 
         private void rdHIFreq_Checked(object sender, RoutedEventArgs e) => viewmodel.TXSpeed = rdTx1HIFreq.IsChecked == true ? eFreqMode.HI : eFreqMode.LO;
-
-        private void TransmitterGrid_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
-        {
-            DataGrid dg = (DataGrid)sender;
-            // Adding mode is set only when editing the Label column of the placeholder row whose
-            // label contains "Add". SelectedIndex is assumed to point at the edited row.
-            viewmodel.AddingNewlabel = (e.Column.Header.ToString().Contains("Label") && viewmodel.Source[dg.SelectedIndex].Label.Contains("Add"));
-        }
 
         private async void DeleteButton_Click(object sender, RoutedEventArgs e)
         {
@@ -612,7 +605,7 @@ namespace arinc429.Views
         /// <summary>
         /// Sends the altitude of each sample to label 203, one every period ms, until the list ends
         /// or the token is cancelled. An empty list stops at once. Cancellation during Task.Delay
-        /// throws, which skips the button reset below.
+        /// throws.
         /// </summary>
         public async Task RunSimulation(List<Intruder> data, int period, CancellationToken cancellationToken)
         {
@@ -627,11 +620,6 @@ namespace arinc429.Views
                     await Task.Delay(period, cancellationToken);
                 }
             }
-            await this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new DispatchedHandler(() =>
-            {
-                viewmodel.StopSimulationVisibility = Visibility.Hidden;
-                viewmodel.StartSimulationVisibility = Visibility.Visible;
-            }));            
         }
 
         /// <summary>
@@ -646,7 +634,6 @@ namespace arinc429.Views
                     TransmitterSetting.RunningLoop = true;
                     viewmodel.StartSimulationVisibility = Visibility.Hidden;
                     viewmodel.StopSimulationVisibility = Visibility.Visible;
-                    viewmodel.RunningLoop = true;
                     viewmodel.LoadEnable = false;
                     viewmodel.SaveEnable = false;
                     break;
@@ -654,7 +641,6 @@ namespace arinc429.Views
                     rootPage.LoopTokenSource.Dispose();
                     viewmodel.StopSimulationVisibility = Visibility.Hidden;
                     viewmodel.StartSimulationVisibility = Visibility.Visible;
-                    viewmodel.RunningLoop = false;
                     viewmodel.LoadEnable = App.DevAccess.BLEDevice.IsDeviceConnected || App.DevAccess.SerialDevice.IsDeviceConnected;
                     // This uses >= 1, unlike the > 1 used elsewhere, so Save is enabled even when
                     // only the placeholder row is left.
@@ -686,7 +672,8 @@ namespace arinc429.Views
         /// <summary>
         /// A fresh token source is made for each run, since OFF disposes the previous one. The
         /// await returns when all row tasks finish or on cancel; the Delay(-1) task faults on
-        /// cancel, and Task.WhenAny does not rethrow that.
+        /// cancel, and Task.WhenAny does not rethrow that. When every loop has ended by itself (an
+        /// intruders file replayed to its end) the controls go back here; Stop does it otherwise.
         /// </summary>
         private async void StartSimulation_Click(object sender, RoutedEventArgs e)
         {
@@ -700,7 +687,22 @@ namespace arinc429.Views
                 OpenFileDialog intruders = new OpenFileDialog { Title = "Open an Intruders File (Cancel loops the range)", Filter = "Intruder Files (*.csv) | *.csv" };
                 if (Row.Label == "203" && intruders.ShowDialog() == true)
                 {
-                    List<Intruder> data = await AccessFile.ReadDataAsync(intruders.FileName);
+                    List<Intruder> data;
+                    try
+                    {
+                        data = await AccessFile.ReadDataAsync(intruders.FileName);
+                    }
+                    catch (Exception ex)
+                    {
+                        // As Load does with a file that does not read: the user is told, and the
+                        // loops already started are stopped and the controls put back.
+                        MessageBox.Show(ex.Message, rootPage.Title, MessageBoxButton.OK, MessageBoxImage.Error);
+                        rootPage.LoopTokenSource.Cancel();
+                        await Task.WhenAll(tasks);
+                        await StopLoopTxQueueAsync();
+                        LoopSimulationControls(eStatus.OFF);
+                        return;
+                    }
                     tasks.Add(RunSimulation(data, int.TryParse(Row.LoopPeriod, out int period) && period > 0 ? period : 1000, rootPage.LoopTokenSource.Token)
                         .ContinueWith(t => TransmitterSetting.RunningLoop = false));
                     continue;
@@ -708,7 +710,10 @@ namespace arinc429.Views
                 var action = new LAction { Data = Row };
                 tasks.Add(Task.Run(async () => await action.Execute(rootPage.LoopTokenSource.Token)));
             }
-            await Task.WhenAny(Task.WhenAll(tasks), Task.Delay(-1, rootPage.LoopTokenSource.Token));
+            CancellationToken token = rootPage.LoopTokenSource.Token;
+            await Task.WhenAny(Task.WhenAll(tasks), Task.Delay(-1, token));
+            if (!token.IsCancellationRequested)
+                LoopSimulationControls(eStatus.OFF);
         }
 
         private async void StopSimulation_Click(object sender, RoutedEventArgs e)
@@ -851,7 +856,7 @@ namespace arinc429.Views
                                         item.Value.RowStatus = eRowStatus.Added.ToString();//Only for presentation in Grid
                                         // New rows take the equipment id currently shown in the
                                         // EquipmentId box.
-                                        item.Value.EquipmentId = EquipmentId.Text;
+                                        item.Value.EquipmentId = DisplayHelpers.GetHexValue(viewmodel.EquipmentId);
                                         ((ReceiverViewModel)viewmodel.RxViewModel).Source.Add(item.Value);
                                         selectindex = ((ReceiverViewModel)viewmodel.RxViewModel).Source.Count - 1;
                                         await ((ReceiverViewModel)viewmodel.RxViewModel).RefreshEngDataAsync(selectindex);
