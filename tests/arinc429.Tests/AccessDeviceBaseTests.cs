@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using arinc429.Helpers;
 using arinc429.Models;
 using Xunit;
@@ -102,6 +103,32 @@ namespace arinc429.Tests
             device.CDARINC429.Clear();
             Feed(device, new byte[] { 0x0D, (byte)(word >> 24), (byte)(word >> 16), (byte)(word >> 8), (byte)word });
             Assert.Empty(device.CDARINC429);
+        }
+
+        [Fact]
+        public async Task SdiIsPartOfTheRowKeyOnlyWhereItIsCaptured()
+        {
+            var device = new AccessDeviceBase();
+            void Receive(byte code, string sdi)
+            {
+                uint word = new ARINC429 { Label = "203", SDI = sdi }.GetArinc429();
+                device.Dispatch(new byte[] { code, (byte)(word >> 24), (byte)(word >> 16), (byte)(word >> 8), (byte)word });
+            }
+
+            // Capture by label: one row per label and channel, the last SDI received.
+            Receive(0x0D, "01");
+            Receive(0x0D, "10");
+            Assert.Equal("10", Assert.Single(device.CDARINC429.Values).SDI);
+
+            // Label and SDI on channel 1: a row per SDI there, one per label on channel 2.
+            await device.WriteAsync(Message.SetRxCaptureLabel(1));
+            device.CDARINC429.Clear();
+            Receive(0x0D, "01");
+            Receive(0x0D, "10");
+            Receive(0x2D, "01");
+            Receive(0x2D, "10");
+            Assert.Equal(2, device.CDARINC429.Values.Count(row => row.Channel == "1"));
+            Assert.Equal("10", Assert.Single(device.CDARINC429.Values, row => row.Channel == "2").SDI);
         }
 
         [Fact]

@@ -23,6 +23,7 @@ namespace arinc429.Helpers
         private readonly List<byte> _rxbuffer = new List<byte>();
         private readonly Dictionary<string, DateTime> _lastreception = new Dictionary<string, DateTime>();
         private readonly HashSet<(int, byte)> _queued = new HashSet<(int, byte)>();
+        private byte _capturemode;
         #endregion
 
         #region Properties
@@ -35,7 +36,7 @@ namespace arinc429.Helpers
         public bool CleanningTransmission { get; set; }
         /// <summary>While true, received words are not put into CDARINC429.</summary>
         public bool NoParsing { get; set; }
-        /// <summary>The last word received for each channel, label and SDI.</summary>
+        /// <summary>The last word received for each channel and label, and SDI where it is captured.</summary>
         public ConcurrentDictionary<string, ARINC429> CDARINC429 { get; } = new ConcurrentDictionary<string, ARINC429>();
         /// <summary>VT429 statistics, one per channel.</summary>
         public STATS[] STATSChannel { get; } = { new STATS(), new STATS(), new STATS(), new STATS() };
@@ -67,6 +68,9 @@ namespace arinc429.Helpers
         public async Task<int> WriteAsync(byte[] data, bool multipleframes = false)
         {
             int written = 0;
+            // The unit captures by label, or by label and SDI on the channels that the capture
+            // mode names (ReceiverSetting.GetCaptureMode: 1 channel 1, 2 channel 2, 3 both).
+            if (data.Length == 2 && data[0] == (byte)eMessage.SetRxCaptureLabel) _capturemode = data[1];
             await _writelock.WaitAsync();
             try
             {
@@ -265,7 +269,8 @@ namespace arinc429.Helpers
             a429.GetArinc429(word);
             a429.Channel = channel;
             DateTime now = DateTime.Now;
-            string key = channel + a429.Label + a429.SDI;
+            // The rows are keyed as the unit captures: by label, with the SDI where it is captured.
+            string key = channel + a429.Label + ((_capturemode & (channel == "1" ? 1 : 2)) != 0 ? a429.SDI : "");
             uint elapsed = _lastreception.TryGetValue(key, out DateTime last) ? (uint)(now - last).TotalMilliseconds : 0;
             _lastreception[key] = now;
             a429.TimeStamp = now;

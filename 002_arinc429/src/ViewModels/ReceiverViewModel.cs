@@ -100,6 +100,7 @@ namespace arinc429.ViewModels
                 if (value != ReceiverSetting.EngUnitAlllabels)
                 {
                     ReceiverSetting.EngUnitAlllabels = value;
+                    EquipmentIDVisibility = value == Visibility.Hidden ? Visibility.Visible : Visibility.Hidden;
                     NotifyPropertyChanged();
                 }
             }
@@ -114,22 +115,12 @@ namespace arinc429.ViewModels
                 {
                     ReceiverSetting.EquipmentId = value;
                     NotifyPropertyChanged();
+                    NotifyPropertyChanged(nameof(EquipmentDescription));
                 }
             }
         }
 
-        public bool RCV429Enable
-        {
-            get => Setting.RX1OnOff;
-            set
-            {
-                if (value != Setting.RX1OnOff)
-                {
-                    Setting.RX1OnOff = value;
-                    NotifyPropertyChanged();
-                }
-            }
-        }
+        public string EquipmentDescription => App.LEquipments.FindEquipment(DisplayHelpers.GetHexValue(EquipmentId)).Description;
 
         public eFreqMode RX1Speed
         {
@@ -139,19 +130,6 @@ namespace arinc429.ViewModels
                 if (value != Setting.RX1Speed)
                 {
                     Setting.RX1Speed = value;
-                    NotifyPropertyChanged();
-                }
-            }
-        }
-
-        public eFreqMode RX2Speed
-        {
-            get => Setting.RX2Speed;
-            set
-            {
-                if (value != Setting.RX2Speed)
-                {
-                    Setting.RX2Speed = value;
                     NotifyPropertyChanged();
                 }
             }
@@ -206,7 +184,7 @@ namespace arinc429.ViewModels
         /// <summary>Keeps the watched labels in ReceiverSetting.Labels.</summary>
         public async Task SaveDataAsync()
         {
-            ReceiverSetting.Labels = SelectLabels.Where(row => OctalToStringConverter.IsOctal(row.Label)).Select(row => ushort.Parse(row.Label)).ToList();
+            ReceiverSetting.Labels = SelectLabels.Where(row => row.Label.Length > 0 && OctalToStringConverter.IsOctal(row.Label)).Select(row => ushort.Parse(row.Label)).ToList();
             await Task.CompletedTask;
         }
 

@@ -324,7 +324,7 @@ namespace arinc429.Views
                                     // The equipment id is taken from the spinner only when a row
                                     // is first added. Later changes in the spinner do not alter
                                     // existing rows.
-                                    data.Value.EquipmentId = EquipmentId.Text;
+                                    data.Value.EquipmentId = DisplayHelpers.GetHexValue(viewmodel.EquipmentId);
                                     viewmodel.Source.Add(data.Value);
                                     // A new row is always appended at the end, so its index is
                                     // Count - 1. For example, with 4 rows the new one is at index
