@@ -212,6 +212,11 @@ namespace arinc429
         private async void InitializeDevice()
         {
             int serial = 0;
+            // A new link starts with nothing left of the last one: no buffered bytes, and no pulse
+            // acknowledgement that the wait after this call could take for this link's.
+            App.DevAccess.ClearBuffer();
+            Setting.ACKHighLevel = false;
+            Setting.ACKLowLevel = false;
 
             switch (App.DevAccess.Connection)
             {

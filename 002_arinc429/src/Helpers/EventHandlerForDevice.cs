@@ -124,6 +124,9 @@ namespace arinc429.Helpers
                 service.DeviceService?.Dispose();
             }
             ble.Services.Clear();
+            ble.ReadCharacteristic = null;
+            ble.WriteCharacteristic = null;
+            ble.NotifyCharacteristic = null;
             if (_bluetoothledevice != null)
             {
                 _bluetoothledevice.ConnectionStatusChanged -= BluetoothLEDevice_ConnectionStatusChanged;
