@@ -1,13 +1,16 @@
 // Stand-in for the LiveCharts.Wpf charting library (CartesianChart, Axis, LineSeries and the
 // LiveCharts series and value collections), which no registry here serves. The chart draws each
 // line series as a polyline, x the sample index and y the value, scaled to its axes (a NaN bound
-// fits the data); zoom and animation are not drawn. Only the members the program uses.
+// fits the data). With Zoom="X" the wheel zooms and a drag pans the X axis, until the axis bounds
+// are set again; animation is not drawn. Only the members the program uses.
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Media;
 
 namespace LiveCharts
@@ -18,7 +21,7 @@ namespace LiveCharts
     /// <summary>The values of a series; a change redraws the chart.</summary>
     public class ChartValues<T> : ObservableCollection<T> { }
 
-    public enum ZoomingOptions { None, X, Y, Xy }
+    public enum ZoomingOptions { X }
 }
 
 namespace LiveCharts.Wpf
@@ -29,12 +32,16 @@ namespace LiveCharts.Wpf
         public Brush Stroke { get; set; } = Brushes.Black;
     }
 
+    /// <summary>
+    /// An axis' bounds: a binding sets them and keeps them when they are set from code, while the
+    /// chart's own zoom and pan change only what is drawn, never the source.
+    /// </summary>
     public class Axis : FrameworkElement
     {
         public static readonly DependencyProperty MinValueProperty = DependencyProperty.Register(nameof(MinValue), typeof(double), typeof(Axis),
-            new FrameworkPropertyMetadata(double.NaN, (d, e) => ((Axis)d).Chart?.InvalidateVisual()));
+            new FrameworkPropertyMetadata(double.NaN, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((Axis)d).Chart?.InvalidateVisual(), null, false, UpdateSourceTrigger.Explicit));
         public static readonly DependencyProperty MaxValueProperty = DependencyProperty.Register(nameof(MaxValue), typeof(double), typeof(Axis),
-            new FrameworkPropertyMetadata(double.NaN, (d, e) => ((Axis)d).Chart?.InvalidateVisual()));
+            new FrameworkPropertyMetadata(double.NaN, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((Axis)d).Chart?.InvalidateVisual(), null, false, UpdateSourceTrigger.Explicit));
 
         internal CartesianChart Chart { get; set; }
 
@@ -102,6 +109,52 @@ namespace LiveCharts.Wpf
             return max > min ? (min, max) : (min - 1, min + 1);
         }
 
+        private (double, double) XBounds() =>
+            Bounds(AxisX.FirstOrDefault(), 0, Series == null || Series.Count == 0 ? 0 : Series.Max(s => s.Values.Count) - 1);
+
+        /// <summary>Shows min to max on the X axis, as the zoom or the pan asks.</summary>
+        private void ShowX(double min, double max)
+        {
+            Axis axis = AxisX.FirstOrDefault();
+            if (axis == null || Zoom != ZoomingOptions.X || ActualWidth <= 0) return;
+            axis.SetCurrentValue(Axis.MinValueProperty, min);
+            axis.SetCurrentValue(Axis.MaxValueProperty, max);
+        }
+
+        private Point? _drag;
+
+        protected override void OnMouseWheel(MouseWheelEventArgs e)
+        {
+            // Zooms in or out around the point under the mouse.
+            var (min, max) = XBounds();
+            double at = min + e.GetPosition(this).X / ActualWidth * (max - min);
+            double factor = e.Delta > 0 ? 0.8 : 1.25;
+            ShowX(at - (at - min) * factor, at + (max - at) * factor);
+            e.Handled = true;
+        }
+
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            _drag = e.GetPosition(this);
+            CaptureMouse();
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            if (_drag == null) return;
+            Point now = e.GetPosition(this);
+            var (min, max) = XBounds();
+            double shift = (_drag.Value.X - now.X) / ActualWidth * (max - min);
+            ShowX(min + shift, max + shift);
+            _drag = now;
+        }
+
+        protected override void OnMouseLeftButtonUp(MouseButtonEventArgs e)
+        {
+            _drag = null;
+            ReleaseMouseCapture();
+        }
+
         protected override void OnRender(DrawingContext dc)
         {
             var area = new Rect(0, 0, ActualWidth, ActualHeight);
@@ -112,7 +165,7 @@ namespace LiveCharts.Wpf
             var series = Series?.Where(s => s.Values.Count > 0).ToList();
             if (series == null || series.Count == 0 || area.Width <= 0 || area.Height <= 0) return;
 
-            var (xMin, xMax) = Bounds(AxisX.FirstOrDefault(), 0, series.Max(s => s.Values.Count) - 1);
+            var (xMin, xMax) = XBounds();
             var (yMin, yMax) = Bounds(AxisY.FirstOrDefault(), series.Min(s => s.Values.Min()), series.Max(s => s.Values.Max()));
             dc.PushClip(new RectangleGeometry(area));
             foreach (LineSeries s in series)

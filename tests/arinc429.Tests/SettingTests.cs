@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using arinc429.Helpers;
 using arinc429.Models;
 using Xunit;
@@ -31,6 +32,9 @@ namespace arinc429.Tests
         [Fact]
         public void PulseShapesRunFromNullLevelToTheirLevelAndBack()
         {
+            // Before any unit is connected there is no calibration, and no shape.
+            Setting.FPGAMemory = new FPGAMem[Setting.FPGAMemory.Length];
+            Assert.Equal(new int[256], Setting.GetPulse(ePulseLevel.High, Setting.NumberOfPoints));
             EraseMemory();
             Setting.TXSpeed = eFreqMode.LO;
             Setting.LowSpeedFreq = 12.5;
@@ -50,6 +54,10 @@ namespace arinc429.Tests
             Assert.Equal(254, low[points / 2]);
             // The rise is a smooth ramp: no step is larger than the rise's share of the swing.
             Assert.All(Enumerable.Range(1, points - 1), i => Assert.True(System.Math.Abs(high[i] - high[i - 1]) < 40));
+
+            // A duty cycle that leaves no room for the edges is not taken.
+            Setting.DutyCycle = 90;
+            Assert.Equal(50, Setting.DutyCycle);
         }
 
         [Fact]
@@ -112,24 +120,47 @@ namespace arinc429.Tests
         }
 
         [Fact]
-        public void MemoryWriteFrameIsEchoedWithItsChecksum()
+        public async Task MemoryWriteCountsOnlyWhenItsEchoCarriesTheChecksumSent()
         {
-            // As the Programming and Product key windows build a write: bit 16 of the address
-            // rides in the command byte.
-            int address = 0x1_2345, content = unchecked((int)0xCAFE0001);
-            byte[] data = { 0x1F, (byte)(0x70 | ((address >> 16) & 1)), (byte)(address >> 8), (byte)address,
-                            (byte)(content >> 24), (byte)(content >> 16), (byte)(content >> 8), (byte)content };
-            Assert.Equal(new byte[] { 0x1F, 0x71, 0x23, 0x45, 0xCA, 0xFE, 0x00, 0x01 }, data);
+            // As the Programming, Settings and Product key pages write a word: bit 16 of the
+            // address rides in the command byte.
             Assert.Equal(new byte[] { 0x1F, 0xF0, 0, 0, 0, 0, 0, 0 }, Message.SetFPGAMemory(eFPGAMemoryFunction.ResetUFMCFM, new byte[6]));
+            int before = Setting.FPGAMemory[(int)eFPGAMapMemory.ProductKey1]?.Content ?? -1;
+            byte[] data = { 0x1F, 0x71, 0x00, (byte)eFPGAMapMemory.ProductKey1, 0xCA, 0xFE, 0x00, 0x01 };
+            var device = new AccessDeviceBase();
 
             Setting.ACKFPGAMemory = false;
-            Setting.SendCheckSumFPGAMemory = (byte)(data.Select(x => (int)x).Sum() & 0xFF);
-            Setting.ReceiveCheckSumFPGAMemory = 0;
-            new AccessDeviceBase().Dispatch(data);
+            Setting.SendCheckSumFPGAMemory = (byte)data.Sum(b => b);
+            device.Dispatch(data);
+            Assert.True(await Setting.WasFPGSMemoryWritten());
+            Assert.True(await Setting.WasFPGAMemoryAddressReceived((byte)eFPGAMemoryFunction.ProgramUFMCFM));
+            Assert.Equal(before, Setting.FPGAMemory[(int)eFPGAMapMemory.ProductKey1]?.Content ?? -1);
 
-            Assert.True(Setting.WasFPGSMemoryWritten().Result);
-            Assert.Equal(Setting.SendCheckSumFPGAMemory, Setting.ReceiveCheckSumFPGAMemory);
-            Assert.True(Setting.WasFPGAMemoryAddressReceived((byte)eFPGAMemoryFunction.ProgramUFMCFM).Result);
+            // An echo that carries another word is no word written.
+            Setting.ACKFPGAMemory = false;
+            data[7] = 0x02;
+            device.Dispatch(data);
+            Assert.False(await Setting.WasFPGSMemoryWritten());
+        }
+
+        [Fact]
+        public void SettingsKeepWhatTheUnitReportedUnlessTheUserChangesIt()
+        {
+            EraseMemory();
+            Setting.TXSpeed = eFreqMode.LO;
+            Setting.HighSpeedFreq = 100;
+            Setting.Master = true;
+            var device = new AccessDeviceBase();
+            // The unit reports 110 kHz and slave mode.
+            device.Dispatch(new byte[] { 0x1F, 0x80, 0x00, (byte)eFPGAMapMemory.HighSpeedFreq, 0x00, 0x01, 0xAD, 0xB0 });
+            device.Dispatch(new byte[] { 0x1F, 0x80, 0x00, (byte)eFPGAMapMemory.ModeSlaveMaster, 0, 0, 0, 0 });
+
+            Setting.HighSpeedFreq = 100;
+            Setting.UpdateFPGAMemoryContent();
+
+            Assert.Equal(100000, Setting.FPGAMemory[(int)eFPGAMapMemory.HighSpeedFreq].Content);
+            Assert.False(Setting.Master);
+            Assert.Equal(0, Setting.FPGAMemory[(int)eFPGAMapMemory.ModeSlaveMaster].Content);
         }
     }
 }

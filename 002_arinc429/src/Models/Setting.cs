@@ -304,11 +304,15 @@ namespace arinc429.Models
 			}
 			set 
 			{
+				// A value that leaves no room for the pulse's edges is not taken.
+				bool valid = IsValidForPulse;
+				double old = DutyCycle;
 				_dutycycle = value;
 				if (_fpgamem[(Int32)eFPGAMapMemory.DutyCycle] != null)
 				{
 					_fpgamem[(Int32)eFPGAMapMemory.DutyCycle].Content = (int)_dutycycle;
 				}
+				if (valid && !IsValidForPulse) DutyCycle = old;
 			}
 		}
 
@@ -324,11 +328,15 @@ namespace arinc429.Models
 			}
 			set 
 			{
+				// A value that leaves no room for the pulse's edges is not taken.
+				bool valid = IsValidForPulse;
+				double old = HighRiseFallTime;
 				_highrisefalltime = value;
 				if (_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime] != null)
 				{
 					_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime].Content = (int)(_highrisefalltime * 1000);
 				}
+				if (valid && !IsValidForPulse) HighRiseFallTime = old;
 			}
 		}
 
@@ -344,11 +352,15 @@ namespace arinc429.Models
 			}
 			set 
 			{
+				// A value that leaves no room for the pulse's edges is not taken.
+				bool valid = IsValidForPulse;
+				double old = LowRiseFallTime;
 				_lowrisefalltime = value;
 				if (_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime] != null)
 				{
 					_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime].Content = (int)(_lowrisefalltime * 1000);
 				}
+				if (valid && !IsValidForPulse) LowRiseFallTime = old;
 			}
 		}
 
@@ -365,14 +377,18 @@ namespace arinc429.Models
 			set 
 			{
 				// Equal or non-positive values are ignored, so the cached frequency used as a
-				// divisor in NumberOfPoints never becomes zero or negative through this setter.
-				if (_highspeedfreq != value && value > 0)
+				// divisor in NumberOfPoints never becomes zero or negative through this setter. A
+				// value that leaves no room for the pulse's edges is not taken.
+				if (HighSpeedFreq != value && value > 0)
 				{
+					bool valid = IsValidForPulse;
+					double old = HighSpeedFreq;
 					_highspeedfreq = value;
 					if (_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq] != null)
 					{
 						_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq].Content = (int)(_highspeedfreq * 1000);
 					}
+					if (valid && !IsValidForPulse) HighSpeedFreq = old;
 				}
 			}
 		}
@@ -389,13 +405,16 @@ namespace arinc429.Models
 			}
 			set 
 			{
-				if (_lowspeedfreq != value && value > 0)
+				if (LowSpeedFreq != value && value > 0)
 				{
+					bool valid = IsValidForPulse;
+					double old = LowSpeedFreq;
 					_lowspeedfreq = value;
 					if (_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq] != null)
 					{
 						_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq].Content = (int)(_lowspeedfreq * 1000);
 					}
+					if (valid && !IsValidForPulse) LowSpeedFreq = old;
 				}
 			}
 		}
@@ -784,115 +803,115 @@ namespace arinc429.Models
 		}
 
 		/// <summary>
-		/// Pushes every cached field into the memory map with the same scaling as the setters. This
-		/// overwrites values the device reported. Receiver modes and receiver speeds are not part
-		/// of the map.
+		/// Puts what the getters give, the values the device reported or else the cached fields,
+		/// into the memory map with the setters' scaling. Receiver modes and receiver speeds are not
+		/// part of the map.
 		/// </summary>
 		public static void UpdateFPGAMemoryContent()
 		{
 			if(_fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster].Content = _master ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.ModeSlaveMaster].Content = Master ? 1 : 0;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.LevelShifting] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.LevelShifting].Content = _levelshifting ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.LevelShifting].Content = LevelShifting ? 1 : 0;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel].Content = (int)(_highvoltage * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.PulseHighLevel].Content = (int)Math.Round(HighVoltage * 1000);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel].Content = (int)(_lowvoltage * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.PulseLowLevel].Content = (int)Math.Round(LowVoltage * 1000);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel].Content = (int)(_nulllevel * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.PulseNullLevel].Content = (int)Math.Round(NullLevel * 1000);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.DutyCycle] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.DutyCycle].Content = (int)_dutycycle;
+				_fpgamem[(Int32)eFPGAMapMemory.DutyCycle].Content = (int)DutyCycle;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime].Content = (int)(_highrisefalltime * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.HighRiseFallTime].Content = (int)Math.Round(HighRiseFallTime * 1000);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime].Content = (int)(_lowrisefalltime * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.LowRiseFallTime].Content = (int)Math.Round(LowRiseFallTime * 1000);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq].Content = (int)(_highspeedfreq * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.HighSpeedFreq].Content = (int)Math.Round(HighSpeedFreq * 1000);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq].Content = (int)(_lowspeedfreq * 1000);
+				_fpgamem[(Int32)eFPGAMapMemory.LowSpeedFreq].Content = (int)Math.Round(LowSpeedFreq * 1000);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.Transmitter429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.Transmitter429].Content = _txonoff ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.Transmitter429].Content = TXOnOff ? 1 : 0;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429].Content = _rx1onoff ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.ReceiverOne429].Content = RX1OnOff ? 1 : 0;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429].Content = _rx2onoff ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.ReceiverTwo429].Content = RX2OnOff ? 1 : 0;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.TXSpeed] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.TXSpeed].Content = (int)_txspeed;
+				_fpgamem[(Int32)eFPGAMapMemory.TXSpeed].Content = (int)TXSpeed;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.Load429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.Load429].Content = (int)_429load;
+				_fpgamem[(Int32)eFPGAMapMemory.Load429].Content = (int)OneFullLoad;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.NullToOne] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.NullToOne].Content = Thresholds(_nulltoone);
+				_fpgamem[(Int32)eFPGAMapMemory.NullToOne].Content = Thresholds(NullToOne);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.OneToNull] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.OneToNull].Content = Thresholds(_onetonull);
+				_fpgamem[(Int32)eFPGAMapMemory.OneToNull].Content = Thresholds(OneToNull);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.ZeroToNull] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.ZeroToNull].Content = Thresholds(_zerotonull);
+				_fpgamem[(Int32)eFPGAMapMemory.ZeroToNull].Content = Thresholds(ZeroToNull);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.NullToZero] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.NullToZero].Content = Thresholds(_nulltozero);
+				_fpgamem[(Int32)eFPGAMapMemory.NullToZero].Content = Thresholds(NullToZero);
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.Transmitter2429] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.Transmitter2429].Content = _tx2onoff ? 1 : 0;
+				_fpgamem[(Int32)eFPGAMapMemory.Transmitter2429].Content = TX2OnOff ? 1 : 0;
 			}
 
 			if (_fpgamem[(Int32)eFPGAMapMemory.TX2Speed] != null)
 			{
-				_fpgamem[(Int32)eFPGAMapMemory.TX2Speed].Content = (int)_tx2speed;
+				_fpgamem[(Int32)eFPGAMapMemory.TX2Speed].Content = (int)TX2Speed;
 			}
 		}
 
@@ -928,6 +947,10 @@ namespace arinc429.Models
 		/// </summary>
 		public static int[] GetPulse(ePulseLevel level, int numberofpoints)
 		{
+			// Without the unit's calibration (no unit has been connected) there is no shape to build.
+			if (FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA256] == null || FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA512] == null ||
+				FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA768] == null)
+				return new int[256];
 			double vdiv = (FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA768].Value - FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA512].Value)/256.0;
 			double offs = (FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA512].Value - FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA256].Value)/256.0;
 			double _vdiv = ((FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA768].Value - FPGAMemory[(Int32)eFPGAMapMemory.Cal429DAADVoltsAtDA256].Value)/512.0)/OneLoadMult;
@@ -1218,8 +1241,8 @@ namespace arinc429.Models
 		}
 
 		/// <summary>
-		/// Spins without sleeping for up to 100 ms. A checksum mismatch keeps the loop waiting, but
-		/// the result reports only the acknowledge flag.
+		/// Spins without sleeping for up to 100 ms. The word counts as written only when its echo
+		/// carries the checksum sent.
 		/// </summary>
 		public static async Task<bool> WasFPGSMemoryWritten()
 		{
@@ -1236,7 +1259,7 @@ namespace arinc429.Models
 					}
 					await Task.CompletedTask;
 				}), Task.Delay(timeout, ct));
-			return _ackfpgamem;
+			return _ackfpgamem && _sendchksumfpgamem == _rcvchksumfpgamem;
 		}
 
 		/// <summary>

@@ -111,6 +111,9 @@ namespace arinc429.ViewModels
                 if (value != _curvecolor)
                 {
                     _curvecolor = value;
+                    // The series drawn takes the color as it changes.
+                    if (SeriesCollection.Count > 0)
+                        SeriesCollection[0] = new LineSeries { Values = SeriesCollection[0].Values, Stroke = value };
                     NotifyPropertyChanged();
                 }
             }

@@ -70,7 +70,16 @@ namespace arinc429.Views
         /// </summary>
         private bool ValidateHD(string key, string sn)
         {
-            var snfromkey = GetSNFromKey(key, sn);
+            string snfromkey;
+            try
+            {
+                snfromkey = GetSNFromKey(key, sn);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
+            {
+                // A key that does not parse is an invalid key.
+                return false;
+            }
             var keysplit = key.Split('-');
 
             return snfromkey == keysplit[1];
@@ -100,8 +109,9 @@ namespace arinc429.Views
             buff[5] = (byte) (content >> 16);
             buff[6] = (byte) (content >> 8);
             buff[7] = (byte) content;
+            Setting.SendCheckSumFPGAMemory = (byte)buff.Sum(b => b);
             await App.DevAccess.WriteAsync(buff, false);
-            return await Setting.WasFPGAMemoryAddressReceived(0x70);
+            return await Setting.WasFPGAMemoryAddressReceived(0x70) && await Setting.WasFPGSMemoryWritten();
         }
 
         private async void Update_Click(object sender, RoutedEventArgs e)

@@ -50,6 +50,9 @@ namespace arinc429.Views
             if(b == true) 
             { 
                 viewmodel.PathFileName = openFileDialog.FileName;
+                // Each choice starts afresh: only the words of a file that is accepted are kept.
+                viewmodel.Source.Clear();
+                viewmodel.UpdateVisibility = Visibility.Hidden;
                 byte[] bytes = File.ReadAllBytes(openFileDialog.FileName);
                 // The image is only accepted when its word count equals the expected FileSize; any
                 // other file leaves Source empty and the Update button stays hidden.

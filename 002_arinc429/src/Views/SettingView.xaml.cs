@@ -3,6 +3,7 @@ using arinc429.Models;
 using arinc429.ViewModels;
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -330,9 +331,11 @@ namespace arinc429.Views
             message[5] = (byte)(content >> 16);
             message[6] = (byte)(content >> 8);
             message[7] = (byte)(content);
+            Setting.SendCheckSumFPGAMemory = (byte)message.Sum(b => b);
             await App.DevAccess.WriteAsync(message, false);
-            // Waits for an acknowledgement tagged 0x70, the same tag placed in byte 1 above.
-            return await Setting.WasFPGAMemoryAddressReceived(0x70);
+            // Waits for an acknowledgement tagged 0x70, the same tag placed in byte 1 above, whose
+            // echo carries the checksum sent.
+            return await Setting.WasFPGAMemoryAddressReceived(0x70) && await Setting.WasFPGSMemoryWritten();
         }
         private async void EEPROM_Click(object sender, RoutedEventArgs e)
         {
