@@ -300,24 +300,34 @@ namespace arinc429.ViewModels
         /// </summary>
         private void Row_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            ARINC429 row = (ARINC429)sender;
-            if (e.PropertyName == nameof(ARINC429.Label) && row.Index < 0 && OctalToStringConverter.IsOctal(row.Label))
+            if (TakeQueueIndex(Source, (ARINC429)sender, e.PropertyName, "Add"))
             {
-                row.Index = UpdateChannelIndex(row.Id, GetChannelNextIndex(row.Channel, row.Id), row.Channel);
-                row.PreviousChannel = row.Channel;
-                if (!Source.Any(r => r.Label.Contains("Add")))
-                {
-                    AddRow(NewRow());
-                }
+                AddRow(NewRow());
             }
             EventPropertyOnChanged?.Invoke(sender, e);
         }
 
+        /// <summary>
+        /// When a change gives the placeholder row of rows a label, the row takes the next free
+        /// queue index of its channel; true when no placeholder is left, so a new one must follow.
+        /// The DT400H XMT rows go through it too.
+        /// </summary>
+        internal static bool TakeQueueIndex(Collection<ARINC429> rows, ARINC429 row, string propertyname, string newlabel)
+        {
+            if (propertyname != nameof(ARINC429.Label) || row.Index >= 0 || !OctalToStringConverter.IsOctal(row.Label))
+                return false;
+            row.Index = GetChannelNextIndex(rows, row.Channel, row.Id);
+            row.PreviousChannel = row.Channel;
+            return !rows.Any(r => r.Label.Contains(newlabel));
+        }
+
         /// <summary>The lowest queue index of a channel that no other row uses.</summary>
-        public short GetChannelNextIndex(string channel, int id)
+        public short GetChannelNextIndex(string channel, int id) => GetChannelNextIndex(Source, channel, id);
+
+        private static short GetChannelNextIndex(Collection<ARINC429> rows, string channel, int id)
         {
             short index = 0;
-            while (Source.Any(row => row.Id != id && row.Channel == channel && row.Index == index))
+            while (rows.Any(row => row.Id != id && row.Channel == channel && row.Index == index))
             {
                 index++;
             }

@@ -461,6 +461,8 @@ namespace arinc429.ViewModels.DT400H
         /// <summary>Keeps the XMT rows in App.XMTARINC429.</summary>
         public async Task SaveDataAsync()
         {
+            // The rows outlive the screen in App.XMTARINC429; the screen's handler does not.
+            foreach (ARINC429 row in XMTSource) row.PropertyChanged -= XMTRow_PropertyChanged;
             App.XMTARINC429 = XMTSource.Where(row => OctalToStringConverter.IsOctal(row.Label)).ToList();
             await Task.CompletedTask;
         }
@@ -469,9 +471,21 @@ namespace arinc429.ViewModels.DT400H
 
         private void AddXMTRow(ARINC429 row)
         {
-            row.DataFormat = Enumeratives.GetDataFormat(App.DT400Setup[(int)eDT400Channels.XMT].DataFormat);
+            ShowXMTFormat(row);
             row.PropertyChanged += XMTRow_PropertyChanged;
             XMTSource.Add(row);
+        }
+
+        /// <summary>Shows every XMT row, its text too, in the XMT data format as it changes.</summary>
+        public void RefreshXMTFormat()
+        {
+            foreach (ARINC429 row in XMTSource) ShowXMTFormat(row);
+        }
+
+        private static void ShowXMTFormat(ARINC429 row)
+        {
+            row.DataFormat = Enumeratives.GetDataFormat(App.DT400Setup[(int)eDT400Channels.XMT].DataFormat);
+            row.RefreshFormattedData();
         }
 
         /// <summary>
@@ -480,16 +494,9 @@ namespace arinc429.ViewModels.DT400H
         /// </summary>
         private void XMTRow_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            ARINC429 row = (ARINC429)sender;
-            if (e.PropertyName == nameof(ARINC429.Label) && row.Index < 0 && OctalToStringConverter.IsOctal(row.Label))
+            if (TransmitterViewModel.TakeQueueIndex(XMTSource, (ARINC429)sender, e.PropertyName, NewLabel))
             {
-                short index = 0;
-                while (XMTSource.Any(r => r != row && r.Channel == row.Channel && r.Index == index)) index++;
-                row.Index = index;
-                if (!XMTSource.Any(r => r.Label.Contains(NewLabel)))
-                {
-                    AddXMTRow(NewXMTRow());
-                }
+                AddXMTRow(NewXMTRow());
             }
             EventPropertyOnChanged?.Invoke(sender, e);
         }

@@ -170,6 +170,7 @@ namespace arinc429.ViewModels.DT400H
         {
             TransmitterOnOff = 0;
             App.DT400Setup[(int)eDT400Channels.XMT] = new DTSetting();
+            Setting.TXSpeed = App.DT400Setup[(int)eDT400Channels.XMT].BusSpeed == eDT400HBusSpeed.S100 ? eFreqMode.HI : eFreqMode.LO;
             foreach (string property in new[] { nameof(BusSpeed), nameof(Function), nameof(DataFormat), nameof(DisplayLineDigit1),
                 nameof(DisplayLineDigit2), nameof(EquipmentIdDigit1), nameof(EquipmentIdDigit2), nameof(EquipmentIdDigit3) })
             {

@@ -244,10 +244,8 @@ namespace arinc429.Views.DT400H
                                     break;
                                 case eDTReceiverSetupProperties.Channel:
                                     // Keys are 1-based and channels are 0-based: "1" selects
-                                    // channel 0 and "2" selects channel 1. "0" and text that is
-                                    // not a number are rejected. Larger numbers pass this check
-                                    // unchanged, for example "5" gives 4.
-                                    if (int.TryParse(value.ToString(), out executeparse) && (executeparse - 1) >= 0)
+                                    // RCV1 (0) and "2" RCV2 (1); any other key is rejected.
+                                    if (int.TryParse(value.ToString(), out executeparse) && (executeparse == 1 || executeparse == 2))
                                     {
                                         _viewmodel.Channel = executeparse - 1;
                                     }

@@ -94,8 +94,8 @@ namespace arinc429.Views.DT400H
             if (Setting.RX1OnOff)
             {
                 viewmodel.RCV1Visibility = Visibility.Visible;
-                // Each receive section starts showing the no-data text with its grid collapsed.
-                // The grid is never made visible here.
+                // Each receive section starts showing the no-data text with its grid collapsed;
+                // the receive loop shows the grid once the section has rows.
                 viewmodel.RCV1NDPVisibility = Visibility.Visible;
                 viewmodel.RCV1GridVisibility = Visibility.Collapsed;
                 //
@@ -606,6 +606,17 @@ namespace arinc429.Views.DT400H
                     // Runs once per pass after all received words are merged, including passes
                     // where the receive dictionary is empty.
                     await viewmodel.RemoveDeadLabels();
+                    // A section shows its grid while it has rows, and its no-data text otherwise.
+                    if (Setting.RX1OnOff)
+                    {
+                        viewmodel.RCV1GridVisibility = viewmodel.RCV1Source.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+                        viewmodel.RCV1NDPVisibility = viewmodel.RCV1Source.Count > 0 ? Visibility.Collapsed : Visibility.Visible;
+                    }
+                    if (Setting.RX2OnOff)
+                    {
+                        viewmodel.RCV2GridVisibility = viewmodel.RCV2Source.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
+                        viewmodel.RCV2NDPVisibility = viewmodel.RCV2Source.Count > 0 ? Visibility.Collapsed : Visibility.Visible;
+                    }
                 }));
                 //
                 Thread.Sleep(25);
@@ -711,6 +722,7 @@ namespace arinc429.Views.DT400H
                                 case eDT400Channels.XMT:
                                     App.DT400Setup[(int)eDT400Channels.XMT].DataFormat = GetNextValidFormat(App.DT400Setup[(int)eDT400Channels.XMT].DataFormat);
                                     viewmodel.XMTColumnHeader = Grid_DataFormat(eDT400Channels.XMT, App.DT400Setup[(int)eDT400Channels.XMT].DataFormat);
+                                    viewmodel.RefreshXMTFormat();
                                     break;
                             }
                         }

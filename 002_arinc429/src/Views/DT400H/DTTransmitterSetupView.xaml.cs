@@ -79,6 +79,8 @@ namespace arinc429.Views.DT400H
         /// <param name="e"></param>
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
+            // Back from the receiver view, this page no longer shows it.
+            _showingrcvview = false;
             // On first load the page focuses TxOnOff and sends a Tab. On later loads, such as
             // returning from the receiver view, the last control that took focus is focused again.
             if (_elementgotfocus == null)
@@ -772,7 +774,7 @@ namespace arinc429.Views.DT400H
                             }
                             _receiverview.Channel = eDT400Channels.XMT;
                             NavigationService.Navigate(_receiverview);
-                            // This flag is set here and is not cleared anywhere on this page.
+                            // Cleared again when this page is shown.
                             _showingrcvview = true;
                         }
                     }
