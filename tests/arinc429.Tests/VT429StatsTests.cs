@@ -43,20 +43,63 @@ namespace arinc429.Tests
                 Assert.Equal(1, device.STATSChannel[1].NumOfWordsInHistoryFIFO);
                 Assert.Equal(0, device.STATSChannel[1].NumOfWordsInFilterFIFO);
 
-                // The reset menu only raises the flags; the next word on the channel clears.
+                // A reset empties the channel's FIFOs and their counts when it is asked for.
                 ch1.HistoryReset = true;
                 ch1.FilterReset = true;
-                Receive(device, 0x1D, Word("210", 0x1));
-                Assert.False(ch1.HistoryReset);
+                Assert.Empty(ch1.FIFOHistory);
+                Assert.Equal(0, ch1.NumOfWordsInHistoryFIFO);
+                Assert.Equal(0, ch1.NumOfWordsInFilterFIFO);
                 Assert.True(ch1.ClearHistoryFIFO);
                 Assert.True(ch1.ClearFilterFIFO);
+                Receive(device, 0x1D, Word("210", 0x1));
                 Assert.Equal(1, ch1.NumOfWordsInHistoryFIFO);
-                Assert.Equal(0, ch1.NumOfWordsInFilterFIFO);
                 Assert.Equal(eFreqMode.LO, Setting.RX1Speed);
             }
             finally
             {
                 ReceiverFilter.Mode = eFilterMode.None;
+            }
+        }
+
+        [Fact]
+        public void FilterTakesWordsByItsLabelParityAndTrigger()
+        {
+            var device = new AccessDeviceBase();
+            STATS ch1 = device.STATSChannel[0];
+            // As Filter Setup sets it: a label chosen, no mask typed.
+            ReceiverFilter.Mode = eFilterMode.Filter;
+            ReceiverFilter.Channel = eChannels.Channel1;
+            ReceiverFilter.Mask = 0;
+            ReceiverFilter.Label = "203";
+            ReceiverFilter.DWord = Word("203", 0) & 0x1FFFFFFF;
+            try
+            {
+                Receive(device, 0x0D, Word("206", 0x5));
+                Receive(device, 0x0D, Word("203", 0x5));
+                Assert.Equal(0x5u, Assert.Single(ch1.FIFOFilter).IData);
+
+                // Only the parity chosen passes.
+                ReceiverFilter.Parity = eParity.EVEN;
+                Receive(device, 0x0D, Word("203", 0x6));
+                Receive(device, 0x0D, Word("203", 0x7) ^ 0x80000000);
+                Assert.Equal(0x7u, ch1.FIFOFilter[1].IData);
+                ReceiverFilter.Parity = eParity.ODD;
+
+                // TRIGGER: nothing is taken before the first word that matches the trigger.
+                ch1.FilterReset = true;
+                ReceiverFilter.Mode = eFilterMode.Trigger;
+                TriggerFilter.Mask = 0;
+                TriggerFilter.Label = "206";
+                TriggerFilter.DWord = Word("206", 0) & 0x1FFFFFFF;
+                Receive(device, 0x0D, Word("203", 0x1));
+                Receive(device, 0x0D, Word("206", 0x2));
+                Receive(device, 0x0D, Word("203", 0x3));
+                Assert.Equal(0x3u, Assert.Single(ch1.FIFOFilter).IData);
+            }
+            finally
+            {
+                ReceiverFilter.Mode = eFilterMode.None;
+                ReceiverFilter.Parity = eParity.ODD;
             }
         }
     }

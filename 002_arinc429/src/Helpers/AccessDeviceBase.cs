@@ -290,30 +290,23 @@ namespace arinc429.Helpers
 
         /// <summary>
         /// The VT429 counts of a channel: the labels seen, the history FIFO, the filter FIFO of the
-        /// words that ReceiverFilter wants on that channel, and the words whose parity is not odd. A reset asked
-        /// for by the reset menu is done here, before the word is counted.
+        /// words that ReceiverFilter wants on that channel, and the words whose parity is not odd.
+        /// The filter wants the words that match it and have the parity chosen; in TRIGGER mode,
+        /// only from the first word that matches TriggerFilter on. TRAP filters as FILTER does.
         /// </summary>
         private static void Count(STATS stats, ARINC429 a429, uint word, string channel)
         {
-            if (stats.HistoryReset)
-            {
-                stats.FIFOHistory.Clear();
-                stats.HistoryLastItem = 0;
-                stats.HistoryReset = false;
-                stats.ClearHistoryFIFO = true;
-            }
-            if (stats.FilterReset)
-            {
-                stats.FIFOFilter.Clear();
-                stats.FilterLastItem = 0;
-                stats.FilterReset = false;
-                stats.ClearFilterFIFO = true;
-            }
             stats.Labels[a429.Label] = word.ToString("X8");
             stats.FIFOHistory.Add(a429);
             stats.NumOfWordsInHistoryFIFO = stats.FIFOHistory.Count;
+            if (ReceiverFilter.Mode == eFilterMode.Trigger && !stats.Triggered)
+            {
+                stats.Triggered = (word & TriggerFilter.Mask) == (TriggerFilter.DWord & TriggerFilter.Mask);
+            }
             if (ReceiverFilter.Mode != eFilterMode.None && (ReceiverFilter.Channel == eChannels.Both || ((int)ReceiverFilter.Channel).ToString() == channel)
-                && (word & ReceiverFilter.Mask) == ReceiverFilter.Wanted)
+                && (word & ReceiverFilter.Mask) == ReceiverFilter.Wanted
+                && (a429.CalculateInclusiveParity(word) == 1) == (ReceiverFilter.Parity == eParity.ODD)
+                && (ReceiverFilter.Mode != eFilterMode.Trigger || stats.Triggered))
             {
                 stats.FIFOFilter.Add(a429);
             }

@@ -126,21 +126,48 @@ namespace arinc429.Helpers
             get => _numofwordswithbitcountfaults;
             set => _numofwordswithbitcountfaults = value;
         }
+        /// <summary>
+        /// A reset asked for is done at once: the history and its count are emptied, and the FIFO
+        /// page learns of it through ClearHistoryFIFO.
+        /// </summary>
         public bool HistoryReset
         {
             get => _resetFIFOHIstory;
-            set => _resetFIFOHIstory = value;
+            set
+            {
+                if (value)
+                {
+                    _fifohistory.Clear();
+                    _numofwordsinhistoryfifo = 0;
+                    _lastitemFIFOHistory = 0;
+                    _clearFIFOHistory = true;
+                }
+            }
         }
         public bool ClearHistoryFIFO
         {
             get => _clearFIFOHistory;
             set => _clearFIFOHistory = value;
         }
+        /// <summary>As HistoryReset, for the filter FIFO; a trigger waits for its word again.</summary>
         public bool FilterReset
         {
             get => _resetFIFOFilter;
-            set => _resetFIFOFilter = value;
+            set
+            {
+                if (value)
+                {
+                    _fifofilter.Clear();
+                    _numofwordsinfilterfifo = 0;
+                    _lastitemFIFOFilter = 0;
+                    _clearFIFOFilter = true;
+                    Triggered = false;
+                }
+            }
         }
+
+        /// <summary>In TRIGGER mode, whether the trigger word has come; the filter FIFO takes words from then on.</summary>
+        public bool Triggered { get; set; }
         public bool ClearFilterFIFO
         {
             get => _clearFIFOFilter;

@@ -12,8 +12,28 @@ namespace arinc429.Models
         /// All members are static, so there is one shared filter for the whole application.
         /// </summary>
         public static eChannels Channel { get; set; } = eChannels.Channel1;
-        public static string Label { get; set; } = "000";
-        public static int SDI { get; set; } = 0;
+        /// <summary>The label and SDI bits of a word, which the mask compares once they are chosen.</summary>
+        public const long LabelSDIBits = 0x3FF;
+        private static string _label = "000";
+        private static int _sdi = 0;
+        public static string Label
+        {
+            get => _label;
+            set
+            {
+                _label = value;
+                Mask |= LabelSDIBits;
+            }
+        }
+        public static int SDI
+        {
+            get => _sdi;
+            set
+            {
+                _sdi = value;
+                Mask |= LabelSDIBits;
+            }
+        }
         public static long DWord { get; set; } = 0;
         public static long Mask { get; set; } = 0;    
 

@@ -152,7 +152,7 @@ namespace arinc429.ViewModels.VT429
             {
                 if (value != (DataBits(ReceiverFilter.Mask)))
                 {
-                    ReceiverFilter.Mask = (Hex(value) << 10) | LabelSDIBits;
+                    ReceiverFilter.Mask = (Hex(value) << 10) | ReceiverFilter.LabelSDIBits;
                     NotifyPropertyChanged();
                 }
             }
@@ -165,7 +165,7 @@ namespace arinc429.ViewModels.VT429
             {
                 if (value != (DataBits(TriggerFilter.Mask)))
                 {
-                    TriggerFilter.Mask = (Hex(value) << 10) | LabelSDIBits;
+                    TriggerFilter.Mask = (Hex(value) << 10) | ReceiverFilter.LabelSDIBits;
                     NotifyPropertyChanged();
                 }
             }
@@ -797,9 +797,6 @@ namespace arinc429.ViewModels.VT429
         #endregion
 
         #region Methods
-        /// <summary>The label and SDI bits of a word, which a mask set here always compares.</summary>
-        private const long LabelSDIBits = 0x3FF;
-
         /// <summary>The wanted word: the label (bit order reversed, as sent) and SDI, over the data bits of word.</summary>
         private static long Word(string label, int sdi, long word)
         {

@@ -90,7 +90,8 @@ namespace arinc429.ViewModels.VT429
             get => _mailboxrow.Label;
             set
             {
-                if (value != (_mailboxrow.Label))
+                // Only an octal label is kept, as in the program's other label fields.
+                if (value != (_mailboxrow.Label) && OctalToStringConverter.IsOctal(value))
                 {
                     _mailboxrow.Label = value;
                     NotifyPropertyChanged();
@@ -688,10 +689,14 @@ namespace arinc429.ViewModels.VT429
             }
         }
 
-        /// <summary>A change of Accept reaches the view with the mailbox's word, which it then queues.</summary>
+        /// <summary>
+        /// A change of Accept reaches the view with the mailbox's word, which it then queues. The
+        /// mailbox joins the transmitter rows at once, where stopping the transmission finds it.
+        /// </summary>
         private void AddMailBox(ARINC429 row)
         {
             _mailboxes[row.Mailbox] = row;
+            if (!App.XMTARINC429.Contains(row)) App.XMTARINC429.Add(row);
             row.PropertyChanged += (sender, e) => EventPropertyOnChanged?.Invoke(sender, e);
         }
 

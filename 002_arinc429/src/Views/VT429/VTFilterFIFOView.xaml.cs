@@ -26,12 +26,9 @@ namespace arinc429.Views.VT429
 
         private void Page_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
-            // Old rows are dropped only when the channel flags that its filter buffer was cleared.
-            if ((viewmodel.Source.Count > 0) && (App.DevAccess.STATSChannel[viewmodel.Channel].ClearFilterFIFO))
-            {
-                viewmodel.Source.Clear();
-                App.DevAccess.STATSChannel[viewmodel.Channel].ClearFilterFIFO = false;
-            }
+            // Each opening starts from an empty list, a cleared filter buffer included.
+            viewmodel.Source.Clear();
+            App.DevAccess.STATSChannel[viewmodel.Channel].ClearFilterFIFO = false;
             // Each visit starts paging from the first buffered word.
             App.DevAccess.STATSChannel[viewmodel.Channel].FilterLastItem = 0;
             AddNewItemToSource();

@@ -22,17 +22,9 @@ namespace arinc429.Views.VT429
 
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
-            // Reached through a URI, the channel comes as the query of the page's address.
-            if (NavigationService?.CurrentSource?.OriginalString.Contains("Channel=") == true)
-            {
-                Channel = int.Parse(NavigationService.CurrentSource.OriginalString.Split('=').Last());
-            }
-            // Old rows are dropped only when the channel flags that its history was cleared.
-            if ((viewmodel.Source.Count > 0) && (App.DevAccess.STATSChannel[viewmodel.Channel].ClearHistoryFIFO))
-            {
-                viewmodel.Source.Clear();
-                App.DevAccess.STATSChannel[viewmodel.Channel].ClearHistoryFIFO = false;
-            }
+            // Each opening starts from an empty list, a cleared history included.
+            viewmodel.Source.Clear();
+            App.DevAccess.STATSChannel[viewmodel.Channel].ClearHistoryFIFO = false;
             // Each visit starts paging from the first buffered word.
             App.DevAccess.STATSChannel[viewmodel.Channel].HistoryLastItem = 0;
             AddNewItemToSource();

@@ -145,24 +145,38 @@ namespace arinc429.Views.VT429
         }
 
         /// <summary>
-        /// The channel goes both in the query string and as navigation extra data. This is the
-        /// mouse path; the keypad Enter path navigates to cached page instances instead.
+        /// The mouse and the keypad Enter path open the same cached page instances, to which the
+        /// shell routes EXIT. Each sub-page is created once and reused, so its state lasts across
+        /// visits; the channel is refreshed before every navigation.
         /// </summary>
         private void HistoryFIFO_Click(object sender, RoutedEventArgs e)
         {
-            NavigationService.Navigate(new Uri("/Views/VT429/VTHistoryFIFOView.xaml?Channel=" + viewmodel.Channel.ToString(), UriKind.RelativeOrAbsolute), viewmodel.Channel);
+            if (_historyfifoview == null)
+            {
+                _historyfifoview = new VTHistoryFIFOView();
+            }
+            _historyfifoview.Channel = viewmodel.Channel;
+            NavigationService.Navigate(_historyfifoview);
         }
 
         private void FilterFIFO_Click(object sender, RoutedEventArgs e)
         {
-            NavigationService.Navigate(new Uri("/Views/VT429/VTFilterFIFOView.xaml?Channel=" + viewmodel.Channel.ToString(), UriKind.RelativeOrAbsolute), viewmodel.Channel);
+            if (_filterfifoview == null)
+            {
+                _filterfifoview = new VTFilterFIFOView();
+            }
+            _filterfifoview.Channel = viewmodel.Channel;
+            NavigationService.Navigate(_filterfifoview);
         }
 
         private void CFDSBuffer_Click(object sender, RoutedEventArgs e)
         {
-            // The mouse path builds a new page from its URI rather than using the cached
-            // CFDSBufferView instance.
-            NavigationService.Navigate(new Uri("/Views/VT429/VTCFDSBufferView.xaml", UriKind.RelativeOrAbsolute));
+            // Unlike the FIFO pages, no channel is passed.
+            if (_cfdsbufferview == null)
+            {
+                _cfdsbufferview = new VTCFDSBufferView();
+            }
+            NavigationService.Navigate(_cfdsbufferview);
         }
 
         private void Grid_PreviewKeyDown(object sender, KeyEventArgs e)
@@ -487,33 +501,16 @@ namespace arinc429.Views.VT429
                             KeyboardFocus(eReceiverSetupPropreties.Channel);
                             break;
 
-                        // The sub-page is created once and reused, so its state lasts across
-                        // visits. Channel is refreshed before every navigation.
                         case eReceiverSetupPropreties.HistoryFIFO:
-                            if (_historyfifoview == null)
-                            {
-                                _historyfifoview = new VTHistoryFIFOView();
-                            }
-                            _historyfifoview.Channel = viewmodel.Channel;
-                            NavigationService.Navigate(_historyfifoview);
+                            HistoryFIFO_Click(this, null);
                             break;
 
                         case eReceiverSetupPropreties.FilterFIFO:
-                            if (_filterfifoview == null)
-                            {
-                                _filterfifoview = new VTFilterFIFOView();
-                            }
-                            _filterfifoview.Channel = viewmodel.Channel;
-                            NavigationService.Navigate(_filterfifoview);
+                            FilterFIFO_Click(this, null);
                             break;
 
-                        // Created once and reused. Unlike the FIFO pages, no channel is passed.
                         case eReceiverSetupPropreties.CFDSBuffer:
-                            if (_cfdsbufferview == null)
-                            {
-                                _cfdsbufferview = new VTCFDSBufferView();
-                            }
-                            NavigationService.Navigate(_cfdsbufferview);
+                            CFDSBuffer_Click(this, null);
                             break;
                     }
                     break;

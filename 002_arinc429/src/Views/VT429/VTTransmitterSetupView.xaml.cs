@@ -46,15 +46,15 @@ namespace arinc429.Views.VT429
             // resolve against the view model.
             InitializeComponent();
             DataContext = viewmodel;
-            // The subscription is made once per page object. Page_Unloaded removes it, and
-            // Page_Loaded does not add it again.
-            viewmodel.EventPropertyOnChanged += HandleEventPropertyOnChanged;
         }
 
         // EVENTOS DE PAGINA
 
         private async void Page_Loaded(object sender, RoutedEventArgs e)
         {
+            // The page object is reused: the subscription is made whenever it is shown, and
+            // Page_Unloaded removes it.
+            viewmodel.EventPropertyOnChanged += HandleEventPropertyOnChanged;
 
             // Controls are enabled only when a BLE or serial device is connected at load time.
             // This check is not repeated while the page stays open.
