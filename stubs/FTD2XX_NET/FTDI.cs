@@ -11,11 +11,8 @@ namespace FTD2XX_NET
         public enum FT_STATUS
         {
             FT_OK,
-            FT_INVALID_HANDLE,
             FT_DEVICE_NOT_FOUND,
-            FT_DEVICE_NOT_OPENED,
-            FT_IO_ERROR,
-            FT_OTHER_ERROR
+            FT_DEVICE_NOT_OPENED
         }
 
         public class FT_DEVICE_INFO_NODE
@@ -27,7 +24,6 @@ namespace FTD2XX_NET
 
         public class FT_FLOW_CONTROL
         {
-            public const UInt16 FT_FLOW_NONE = 0x0000;
             public const UInt16 FT_FLOW_RTS_CTS = 0x0100;
         }
 

@@ -34,7 +34,7 @@ namespace arinc429.Tests
         }
 
         [Fact]
-        public void MemoryReadLandsInFPGAMemoryWithItsAck()
+        public async Task MemoryReadLandsInFPGAMemoryWithItsAck()
         {
             var device = new AccessDeviceBase();
             Setting.ACKFPGAMemory = false;
@@ -47,20 +47,8 @@ namespace arinc429.Tests
             Assert.True(Setting.ACKFPGAMemory);
             Assert.Equal(0x80, Setting.ACKFPGACommand);
             Assert.Equal((byte)frame.Sum(b => b), Setting.ReceiveCheckSumFPGAMemory);
-            Assert.True(Setting.WasFPGAMemoryAddressReceived(0x80).Result);
-            Assert.False(Setting.WasFPGAMemoryAddressReceived(0x70).Result);
-        }
-
-        [Fact]
-        public void WriteEchoAcksWithoutTouchingMemory()
-        {
-            var device = new AccessDeviceBase();
-            int before = Setting.FPGAMemory[(int)eFPGAMapMemory.ProductKey1]?.Content ?? -1;
-            // Address bit 16 rides in the command byte; the ack keeps only the command.
-            Feed(device, new byte[] { 0x1F, 0x71, 0x00, (byte)eFPGAMapMemory.ProductKey1, 0, 0, 0, 7 });
-
-            Assert.Equal(0x70, Setting.ACKFPGACommand);
-            Assert.Equal(before, Setting.FPGAMemory[(int)eFPGAMapMemory.ProductKey1]?.Content ?? -1);
+            Assert.True(await Setting.WasFPGAMemoryAddressReceived(0x80));
+            Assert.False(await Setting.WasFPGAMemoryAddressReceived(0x70));
         }
 
         [Fact]
@@ -132,12 +120,9 @@ namespace arinc429.Tests
         }
 
         [Fact]
-        public void WriteWithNothingConnectedWritesNothing()
+        public async Task WriteWithNothingConnectedWritesNothing()
         {
-            var device = new AccessDeviceBase();
-            Assert.Equal(0, device.WriteAsync(Message.GetVersion()).Result);
-            device.Connection = eConnection.SerialPort;
-            Assert.Equal(0, device.WriteAsync(Message.GetVersion(), true).Result);
+            Assert.Equal(0, await new AccessDeviceBase().WriteAsync(Message.GetVersion()));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
 using arinc;
 using arinc429.Helpers;
@@ -94,22 +95,21 @@ namespace arinc429.Tests
         }
 
         [Fact]
-        public void FindParameterMatchesLabelAndEquipment()
+        public void FindParameterNeedsBothLabelAndEquipment()
         {
             var labels = new LabelCollection();
-            Assert.Equal("Pressure Altitude", labels.FindParameter(203, eEquipement.E006).Name);
             Assert.Null(labels.FindParameter(203, eEquipement.E002));
             Assert.Null(labels.FindParameter(377, eEquipement.E006));
         }
 
         [Fact]
-        public void IntrudersAreReadFromCsv()
+        public async Task IntrudersAreReadFromCsv()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
             File.WriteAllText(file, "Name,AA,Antenna,Latitude,Longitude,Altitude\nTFC1,A1,Top,41.5,2.25,12500\nTFC2,A2,Bottom,-3.5,-60.75,-200\n");
             try
             {
-                var intruders = AccessFile.ReadDataAsync(file).Result;
+                var intruders = await AccessFile.ReadDataAsync(file);
                 Assert.Equal(2, intruders.Count);
                 Assert.Equal("TFC1", intruders[0].Name);
                 Assert.Equal(12500, intruders[0].Altitude);

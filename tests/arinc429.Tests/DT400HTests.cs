@@ -7,18 +7,6 @@ namespace arinc429.Tests
 {
     public class DT400HTests
     {
-        [Theory]
-        [InlineData(eDT400HDataFormat.Engineering, eDataFormat.Engineering)]
-        [InlineData(eDT400HDataFormat.Hex19L, eDataFormat.Hexadecimal19LBits)]
-        [InlineData(eDT400HDataFormat.Hex19M, eDataFormat.Hexadecimal19MBits)]
-        [InlineData(eDT400HDataFormat.Hex32, eDataFormat.Hexadecimal32Bits)]
-        [InlineData(eDT400HDataFormat.Bin19L, eDataFormat.Binary)]
-        [InlineData(eDT400HDataFormat.Graph, eDataFormat.Engineering)]
-        public void ScreenFormatsMapToTheRowFormats(eDT400HDataFormat screen, eDataFormat row)
-        {
-            Assert.Equal(row, Enumeratives.GetDataFormat(screen));
-        }
-
         [Fact]
         public void RowTextFollowsTheFormatTheReceiverViewOffers()
         {

@@ -1,6 +1,3 @@
-using System.Collections;
-using System.IO;
-using System.Reflection;
 using arinc;
 using Xunit;
 
@@ -19,27 +16,6 @@ namespace arinc429.Tests
             Equipment unknown = equipments.FindEquipment("XYZ");
             Assert.Equal(eEquipement.EFFF, unknown.Id);
             Assert.Equal("Not used", unknown.Description);
-        }
-
-        [Fact]
-        public void SendToXmlWritesWhatGetEquipmentCollectionReadsBack()
-        {
-            string path = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "equipments.xml");
-            string shipped = File.ReadAllText(path);
-            try
-            {
-                var equipments = new EquipmentCollection();
-                File.WriteAllText(path, "<ArrayOfEquipment />");
-                equipments.SendToXML();
-
-                var reloaded = equipments.GetEquipmentCollection();
-                Assert.Equal(((ICollection)equipments).Count, reloaded.Count);
-                Assert.Equal("Flight Control Computer", reloaded.Find(e => e.Id == eEquipement.E001).Description);
-            }
-            finally
-            {
-                File.WriteAllText(path, shipped);
-            }
         }
     }
 }

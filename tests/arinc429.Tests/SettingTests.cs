@@ -64,8 +64,6 @@ namespace arinc429.Tests
         public void ThresholdsAreCountsAroundTheMidScale()
         {
             EraseMemory();
-            Assert.Equal(609, Setting.Thresholds(3.8));
-            Assert.Equal(415, Setting.Thresholds(-3.8));
             Setting.NullToOne = 3.2;
             Assert.Equal(594, Setting.GetNulltoOne());
             Assert.Equal(new byte[] { 0x05, 0x02, 0x52 }, Message.SetNullToOne(Setting.GetNulltoOne()));

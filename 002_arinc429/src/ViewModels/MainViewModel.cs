@@ -28,73 +28,157 @@ namespace arinc429.ViewModels
         public bool HomeEnable
         {
             get => _homeenable;
-            set { if (value != _homeenable) { _homeenable = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _homeenable)
+                {
+                    _homeenable = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public bool TransmitterEnable
         {
             get => _transmitterenable;
-            set { if (value != _transmitterenable) { _transmitterenable = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _transmitterenable)
+                {
+                    _transmitterenable = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public bool ReceiverEnable
         {
             get => _receiverenable;
-            set { if (value != _receiverenable) { _receiverenable = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _receiverenable)
+                {
+                    _receiverenable = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public bool MeasurementEnable
         {
             get => _measurementenable;
-            set { if (value != _measurementenable) { _measurementenable = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _measurementenable)
+                {
+                    _measurementenable = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public bool SettingEnable
         {
             get => _settingenable;
-            set { if (value != _settingenable) { _settingenable = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _settingenable)
+                {
+                    _settingenable = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public Visibility SimulationVisible
         {
             get => _simulationvisible;
-            set { if (value != _simulationvisible) { _simulationvisible = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _simulationvisible)
+                {
+                    _simulationvisible = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public Visibility AboutVisible
         {
             get => _aboutvisible;
-            set { if (value != _aboutvisible) { _aboutvisible = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _aboutvisible)
+                {
+                    _aboutvisible = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public string ProductKey
         {
             get => _productkey;
-            set { if (value != _productkey) { _productkey = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _productkey)
+                {
+                    _productkey = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public bool ProductKeyEnable
         {
             get => _productkeyenable;
-            set { if (value != _productkeyenable) { _productkeyenable = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _productkeyenable)
+                {
+                    _productkeyenable = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public string HardwareVersion
         {
             get => _hardwareversion;
-            set { if (value != _hardwareversion) { _hardwareversion = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _hardwareversion)
+                {
+                    _hardwareversion = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public string FirmwareVersion
         {
             get => _firmwareversion;
-            set { if (value != _firmwareversion) { _firmwareversion = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _firmwareversion)
+                {
+                    _firmwareversion = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
 
         public Visibility ProgrammingVisible
         {
             get => _programmingvisible;
-            set { if (value != _programmingvisible) { _programmingvisible = value; NotifyPropertyChanged(); } }
+            set
+            {
+                if (value != _programmingvisible)
+                {
+                    _programmingvisible = value;
+                    NotifyPropertyChanged();
+                }
+            }
         }
         #endregion
 

@@ -68,7 +68,7 @@ namespace arinc429.ViewModels.VT429
             get => ReceiverFilter.Label;
             set
             {
-                if (value != (ReceiverFilter.Label))
+                if (value != ReceiverFilter.Label)
                 {
                     ReceiverFilter.Label = value;
                     ReceiverFilter.DWord = Word(value, ReceiverFilter.SDI, ReceiverFilter.DWord);
@@ -82,7 +82,7 @@ namespace arinc429.ViewModels.VT429
             get => ReceiverFilter.SDI;
             set
             {
-                if (value != (ReceiverFilter.SDI))
+                if (value != ReceiverFilter.SDI)
                 {
                     ReceiverFilter.SDI = value;
                     ReceiverFilter.DWord = Word(ReceiverFilter.Label, value, ReceiverFilter.DWord);
@@ -96,7 +96,7 @@ namespace arinc429.ViewModels.VT429
             get => TriggerFilter.Label;
             set
             {
-                if (value != (TriggerFilter.Label))
+                if (value != TriggerFilter.Label)
                 {
                     TriggerFilter.Label = value;
                     TriggerFilter.DWord = Word(value, TriggerFilter.SDI, TriggerFilter.DWord);
@@ -110,7 +110,7 @@ namespace arinc429.ViewModels.VT429
             get => TriggerFilter.SDI;
             set
             {
-                if (value != (TriggerFilter.SDI))
+                if (value != TriggerFilter.SDI)
                 {
                     TriggerFilter.SDI = value;
                     TriggerFilter.DWord = Word(TriggerFilter.Label, value, TriggerFilter.DWord);
@@ -124,7 +124,7 @@ namespace arinc429.ViewModels.VT429
             get => DataBits(ReceiverFilter.DWord);
             set
             {
-                if (value != (DataBits(ReceiverFilter.DWord)))
+                if (value != DataBits(ReceiverFilter.DWord))
                 {
                     ReceiverFilter.DWord = Word(ReceiverFilter.Label, ReceiverFilter.SDI, Hex(value) << 10);
                     NotifyPropertyChanged();
@@ -137,7 +137,7 @@ namespace arinc429.ViewModels.VT429
             get => DataBits(TriggerFilter.DWord);
             set
             {
-                if (value != (DataBits(TriggerFilter.DWord)))
+                if (value != DataBits(TriggerFilter.DWord))
                 {
                     TriggerFilter.DWord = Word(TriggerFilter.Label, TriggerFilter.SDI, Hex(value) << 10);
                     NotifyPropertyChanged();
@@ -150,7 +150,7 @@ namespace arinc429.ViewModels.VT429
             get => DataBits(ReceiverFilter.Mask);
             set
             {
-                if (value != (DataBits(ReceiverFilter.Mask)))
+                if (value != DataBits(ReceiverFilter.Mask))
                 {
                     ReceiverFilter.Mask = (Hex(value) << 10) | ReceiverFilter.LabelSDIBits;
                     NotifyPropertyChanged();
@@ -163,7 +163,7 @@ namespace arinc429.ViewModels.VT429
             get => DataBits(TriggerFilter.Mask);
             set
             {
-                if (value != (DataBits(TriggerFilter.Mask)))
+                if (value != DataBits(TriggerFilter.Mask))
                 {
                     TriggerFilter.Mask = (Hex(value) << 10) | ReceiverFilter.LabelSDIBits;
                     NotifyPropertyChanged();
@@ -176,7 +176,7 @@ namespace arinc429.ViewModels.VT429
             get => (int)ReceiverFilter.Channel - 1;
             set
             {
-                if (value != ((int)ReceiverFilter.Channel - 1))
+                if (value != (int)ReceiverFilter.Channel - 1)
                 {
                     ReceiverFilter.Channel = (eChannels)(value + 1);
                     NotifyPropertyChanged();
@@ -189,7 +189,7 @@ namespace arinc429.ViewModels.VT429
             get => (int)ReceiverFilter.Parity;
             set
             {
-                if (value != ((int)ReceiverFilter.Parity))
+                if (value != (int)ReceiverFilter.Parity)
                 {
                     ReceiverFilter.Parity = (eParity)value;
                     NotifyPropertyChanged();
@@ -202,7 +202,7 @@ namespace arinc429.ViewModels.VT429
             get => (int)ReceiverFilter.Mode;
             set
             {
-                if (value != ((int)ReceiverFilter.Mode))
+                if (value != (int)ReceiverFilter.Mode)
                 {
                     ReceiverFilter.Mode = (eFilterMode)value;
                     NotifyPropertyChanged();

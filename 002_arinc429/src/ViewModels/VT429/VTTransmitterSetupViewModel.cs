@@ -77,7 +77,7 @@ namespace arinc429.ViewModels.VT429
             get => int.Parse(_mailboxrow.Channel) - 1;
             set
             {
-                if (value != (int.Parse(_mailboxrow.Channel) - 1))
+                if (value != int.Parse(_mailboxrow.Channel) - 1)
                 {
                     _mailboxrow.Channel = (value + 1).ToString();
                     NotifyPropertyChanged();
@@ -91,7 +91,7 @@ namespace arinc429.ViewModels.VT429
             set
             {
                 // Only an octal label is kept, as in the program's other label fields.
-                if (value != (_mailboxrow.Label) && OctalToStringConverter.IsOctal(value))
+                if (value != _mailboxrow.Label && OctalToStringConverter.IsOctal(value))
                 {
                     _mailboxrow.Label = value;
                     NotifyPropertyChanged();
@@ -104,7 +104,7 @@ namespace arinc429.ViewModels.VT429
             get => Convert.ToInt32(_mailboxrow.SDI, 2);
             set
             {
-                if (value != (Convert.ToInt32(_mailboxrow.SDI, 2)))
+                if (value != Convert.ToInt32(_mailboxrow.SDI, 2))
                 {
                     _mailboxrow.SDI = Convert.ToString(value, 2).PadLeft(2, '0');
                     NotifyPropertyChanged();
@@ -117,7 +117,7 @@ namespace arinc429.ViewModels.VT429
             get => _mailboxrow.IData.ToString();
             set
             {
-                if (value != (_mailboxrow.IData.ToString()))
+                if (value != _mailboxrow.IData.ToString())
                 {
                     _mailboxrow.IData = uint.TryParse(value, out uint data) ? data : 0;
                     _mailboxrow.RefreshFormattedData();
@@ -131,7 +131,7 @@ namespace arinc429.ViewModels.VT429
             get => (short)(ushort.Parse(_mailboxrow.Rate) / RateUnit);
             set
             {
-                if (value != ((short)(ushort.Parse(_mailboxrow.Rate) / RateUnit)))
+                if (value != (short)(ushort.Parse(_mailboxrow.Rate) / RateUnit))
                 {
                     _mailboxrow.Rate = (value * RateUnit).ToString();
                     NotifyPropertyChanged();
@@ -144,7 +144,7 @@ namespace arinc429.ViewModels.VT429
             get => (int)_mailboxrow.RateByMsec;
             set
             {
-                if (value != ((int)_mailboxrow.RateByMsec))
+                if (value != (int)_mailboxrow.RateByMsec)
                 {
                     short rate = Rate;
                     _mailboxrow.RateByMsec = (eRateSpeedMSec)value;
@@ -159,7 +159,7 @@ namespace arinc429.ViewModels.VT429
             get => (int)_mailboxrow.ParityName;
             set
             {
-                if (value != ((int)_mailboxrow.ParityName))
+                if (value != (int)_mailboxrow.ParityName)
                 {
                     _mailboxrow.ParityName = (eParity)value;
                     NotifyPropertyChanged();
@@ -172,7 +172,7 @@ namespace arinc429.ViewModels.VT429
             get => (int)_mailboxrow.Accept;
             set
             {
-                if (value != ((int)_mailboxrow.Accept))
+                if (value != (int)_mailboxrow.Accept)
                 {
                     _mailboxrow.Accept = (eAccept)value;
                     NotifyPropertyChanged();
