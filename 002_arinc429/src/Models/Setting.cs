@@ -804,8 +804,8 @@ namespace arinc429.Models
 
 		/// <summary>
 		/// Puts what the getters give, the values the device reported or else the cached fields,
-		/// into the memory map with the setters' scaling. Receiver modes and receiver speeds are not
-		/// part of the map.
+		/// into the memory map with the setters' scaling, rounded so that a reported word comes back
+		/// as it was. Receiver modes and receiver speeds are not part of the map.
 		/// </summary>
 		public static void UpdateFPGAMemoryContent()
 		{
