@@ -58,6 +58,11 @@ namespace arinc429.Tests
             // A duty cycle that leaves no room for the edges is not taken.
             Setting.DutyCycle = 90;
             Assert.Equal(50, Setting.DutyCycle);
+            // Nor a speed: 77 % fits at LO but not at HI.
+            Setting.DutyCycle = 77;
+            Setting.TXSpeed = eFreqMode.HI;
+            Assert.Equal(77, Setting.DutyCycle);
+            Assert.Equal(eFreqMode.LO, Setting.TXSpeed);
         }
 
         [Fact]
@@ -93,6 +98,7 @@ namespace arinc429.Tests
         public void OutputModeBytesCarryTheEnablesAndSpeeds()
         {
             EraseMemory();
+            Setting.DutyCycle = 50; // fits at both speeds
             Setting.Master = true;
             Setting.RX1OnOff = true;
             Setting.TXOnOff = true;

@@ -44,7 +44,6 @@ namespace arinc429.Helpers
         public async Task<(bool, NotifyType, string)> OpenDeviceAsync(DeviceInformation deviceInformation, string deviceSelector)
         {
             BLE ble = App.DevAccess.BLEDevice;
-            DeviceInformation = deviceInformation;
             ble.ConnectionStatus = eConnectionStatus.Connecting;
             try
             {
@@ -100,6 +99,8 @@ namespace arinc429.Helpers
                 return (false, NotifyType.ErrorMessage, $"Unable to connect to {DeviceNameDisplay}: {ex.Message}");
             }
 
+            // Only a device that was opened is one to return to.
+            DeviceInformation = deviceInformation;
             IsDeviceConnected = true;
             ble.IsDeviceConnected = true;
             ble.ConnectionStatus = eConnectionStatus.Connected;

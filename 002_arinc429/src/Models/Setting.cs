@@ -524,11 +524,15 @@ namespace arinc429.Models
 			}
 			set 
 			{ 
+				// A speed whose pulse leaves no room for the edges is not taken.
+				bool valid = IsValidForPulse;
+				eFreqMode old = TXSpeed;
 				_txspeed = value;
 				if (_fpgamem[(Int32)eFPGAMapMemory.TXSpeed] != null)
 				{
 					_fpgamem[(Int32)eFPGAMapMemory.TXSpeed].Content = (int)_txspeed;
 				}
+				if (valid && !IsValidForPulse) TXSpeed = old;
 			}
 		}
 

@@ -82,7 +82,7 @@ namespace arinc429.ViewModels
                 if (value != Setting.TXSpeed)
                 {
                     Setting.TXSpeed = value;
-                    NotifyPropertyChanged();
+                    if (value == Setting.TXSpeed) NotifyPropertyChanged();
                 }
             }
         }

@@ -340,6 +340,10 @@ namespace arinc429.Views
             } while (!success && ntimes <= 100);
             if (success)
             {
+                // The reopened link starts as Home's does: nothing left of the last one.
+                App.DevAccess.ClearBuffer();
+                Setting.ACKHighLevel = false;
+                Setting.ACKLowLevel = false;
                 App.DevAccess.SerialDevice.SetBitBang(1);
                 // ACKMode is cleared before the version request so that the reply is read as
                 // version data.

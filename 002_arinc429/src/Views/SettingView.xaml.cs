@@ -59,7 +59,8 @@ namespace arinc429.Views
                 rootPage.EnablePages(ePages.SettingPage);
                 
             }
-            Enabled(true);
+            // As on Page_Loaded: inputs are usable only while a BLE or serial device is connected.
+            Enabled(App.DevAccess.BLEDevice.IsDeviceConnected || App.DevAccess.SerialDevice.IsDeviceConnected);
         }
 
         /// <summary>
@@ -208,7 +209,11 @@ namespace arinc429.Views
         {
             // The Auto button matches neither LO nor HI and takes Setting.RX1Speed. The switch
             // only handles HI and LO, so any other value leaves the panel visibility unchanged.
-            viewmodel.TxSpeed = ((rdLOFreq.IsChecked == true)) ? eFreqMode.LO : ((rdHIFreq.IsChecked == true) ? eFreqMode.HI : Setting.RX1Speed);
+            eFreqMode speed = ((rdLOFreq.IsChecked == true)) ? eFreqMode.LO : ((rdHIFreq.IsChecked == true) ? eFreqMode.HI : Setting.RX1Speed);
+            viewmodel.TxSpeed = speed;
+            // A speed the pulse can't take is not kept; the button of the kept speed is shown.
+            if (viewmodel.TxSpeed != speed)
+                (viewmodel.TxSpeed == eFreqMode.LO ? rdLOFreq : rdHIFreq).IsChecked = true;
             switch (viewmodel.TxSpeed)
             {
                 case eFreqMode.HI:
