@@ -110,13 +110,16 @@ namespace arinc429.Tests
 
             // Label and SDI on channel 1: a row per SDI there, one per label on channel 2.
             await device.WriteAsync(Message.SetRxCaptureLabel(1));
-            device.CDARINC429.Clear();
             Receive(0x0D, "01");
             Receive(0x0D, "10");
             Receive(0x2D, "01");
             Receive(0x2D, "10");
             Assert.Equal(2, device.CDARINC429.Values.Count(row => row.Channel == "1"));
             Assert.Equal("10", Assert.Single(device.CDARINC429.Values, row => row.Channel == "2").SDI);
+
+            // Back to label capture: channel 1's rows keyed by SDI go, channel 2's row stays.
+            await device.WriteAsync(Message.SetRxCaptureLabel(0));
+            Assert.Equal("2", Assert.Single(device.CDARINC429.Values).Channel);
         }
 
         [Fact]

@@ -69,8 +69,14 @@ namespace arinc429.Helpers
         {
             int written = 0;
             // The unit captures by label, or by label and SDI on the channels that the capture
-            // mode names (ReceiverSetting.GetCaptureMode: 1 channel 1, 2 channel 2, 3 both).
-            if (data.Length == 2 && data[0] == (byte)eMessage.SetRxCaptureLabel) _capturemode = data[1];
+            // mode names (ReceiverSetting.GetCaptureMode: 1 channel 1, 2 channel 2, 3 both). The
+            // rows of a channel whose capture changes were keyed the old way, so they go.
+            if (data.Length == 2 && data[0] == (byte)eMessage.SetRxCaptureLabel)
+            {
+                int changed = _capturemode ^ data[1];
+                foreach (string key in CDARINC429.Keys.Where(key => (changed & (key[0] == '1' ? 1 : 2)) != 0)) CDARINC429.TryRemove(key, out _);
+                _capturemode = data[1];
+            }
             await _writelock.WaitAsync();
             try
             {

@@ -284,7 +284,7 @@ namespace arinc429.ViewModels
 
         private static ARINC429 NewRow()
         {
-            return new ARINC429 { Label = NewLabel, SDI = "00", SSM = "00", Parity = "1", Rate = "100", Channel = "1", EquipmentId = TransmitterSetting.EquipmentId };
+            return new ARINC429 { Label = NewLabel, SDI = "00", SSM = "00", Parity = "1", Rate = "100", Channel = "1", EquipmentId = DisplayHelpers.GetHexValue(TransmitterSetting.EquipmentId) };
         }
 
         private void AddRow(ARINC429 row)
@@ -308,13 +308,14 @@ namespace arinc429.ViewModels
         }
 
         /// <summary>
-        /// When a change gives the placeholder row of rows a label, the row takes the next free
-        /// queue index of its channel; true when no placeholder is left, so a new one must follow.
-        /// The DT400H XMT rows go through it too.
+        /// When a change gives the placeholder row of rows a label on a channel that the unit has
+        /// ("1", "2"), the row takes the next free queue index of that channel; true when no
+        /// placeholder is left, so a new one must follow. The DT400H XMT rows go through it too.
         /// </summary>
         internal static bool TakeQueueIndex(Collection<ARINC429> rows, ARINC429 row, string propertyname, string newlabel)
         {
-            if (propertyname != nameof(ARINC429.Label) || row.Index >= 0 || !OctalToStringConverter.IsOctal(row.Label))
+            if ((propertyname != nameof(ARINC429.Label) && propertyname != nameof(ARINC429.Channel)) || row.Index >= 0
+                || (row.Channel != "1" && row.Channel != "2") || !OctalToStringConverter.IsOctal(row.Label))
                 return false;
             row.Index = GetChannelNextIndex(rows, row.Channel, row.Id);
             row.PreviousChannel = row.Channel;
