@@ -38,11 +38,10 @@ namespace arinc429.ViewModels.DT400H
             get => (int)App.DT400Setup[_channel].DataFormat;
             set
             {
-                if (value != (int)App.DT400Setup[_channel].DataFormat)
-                {
-                    App.DT400Setup[_channel].DataFormat = (eDT400HDataFormat)value;
-                    NotifyPropertyChanged();
-                }
+                // Raised even when unchanged: the receiver screen changes the stored format, and
+                // the setup screen re-syncs by setting it again.
+                App.DT400Setup[_channel].DataFormat = (eDT400HDataFormat)value;
+                NotifyPropertyChanged();
             }
         }
 

@@ -674,20 +674,19 @@ namespace arinc429.Views.DT400H
                             {
                                 case eDT400Channels.RCV1:
                                     // The key value is parsed as hex. From RCV1 only "2" switches,
-                                    // and from RCV2 only "1" switches. On XMT the numeric keys are
-                                    // ignored. The switch swaps the █ marker between the two
-                                    // header strings.
-                                    if (!Int32.TryParse(value.ToString(), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out result) || result != 2)
+                                    // and from RCV2 only "1" switches, each only to a receiver that
+                                    // is on. On XMT the numeric keys are ignored. The switch swaps
+                                    // the █ marker between the two header strings.
+                                    if (!Int32.TryParse(value.ToString(), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out result) || result != 2 || !Setting.RX2OnOff)
                                         break;
                                     viewmodel.RCV1Text = viewmodel.RCV1Text.Replace('█', '-');
                                     // Substring(1) drops the previous first character, so the
-                                    // header keeps its length. This assumes RCV2Text was built on
-                                    // load. If receiver 2 is off, the text may be empty or null.
+                                    // header keeps its length.
                                     viewmodel.RCV2Text = "█" + viewmodel.RCV2Text.Substring(1);
                                     _channel = eDT400Channels.RCV2;
                                     break;
                                 case eDT400Channels.RCV2:
-                                    if (!Int32.TryParse(value.ToString(), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out result) || result != 1)
+                                    if (!Int32.TryParse(value.ToString(), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out result) || result != 1 || !Setting.RX1OnOff)
                                         break;
                                     viewmodel.RCV2Text = viewmodel.RCV2Text.Replace('█', '-');
                                     viewmodel.RCV1Text = "█" + viewmodel.RCV1Text.Substring(1);
