@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Xml;
@@ -247,9 +248,9 @@ namespace arinc
             // Digits are 9s except the first, which becomes 7 once the string is 5 or more
             // characters. With the default 3 and 2 digits, "999.99" becomes "799.99"; with 1 and 0
             // the result is 9. A zero whole-part count with decimals gives ".99", which parses to
-            // 0.99. Parsing uses the current culture, so under a comma-decimal culture the '.' may
-            // not parse as a decimal point, and an unparsed string returns 0.
-            return (double.TryParse(arStrscale, out reslt)) ? reslt : 0;
+            // 0.99. Parsing uses the invariant culture, so the '.' is always the decimal point, and
+            // an unparsed string returns 0.
+            return (double.TryParse(arStrscale, NumberStyles.Float, CultureInfo.InvariantCulture, out reslt)) ? reslt : 0;
         }
 
     }
