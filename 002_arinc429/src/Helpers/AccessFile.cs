@@ -37,7 +37,7 @@ namespace arinc429.Helpers
         {
             // The value is truncated toward zero when cast to long; the low 11 bits go to LSB and
             // the next 20 bits to MSB, so bits above bit 30 are dropped.
-            long v =(long) (value / 180 / 31);
+            long v =(long) (value / 180 * Math.Pow(2, 31));
             int LSB = (int)(v & 0b0000011111111111);
             int MSB = (int)((v >> 11) & 0b00000000000011111111111111111111);
             return (MSB, LSB);
@@ -50,7 +50,7 @@ namespace arinc429.Helpers
         public static (int MSB, int LSB) GetGNSSLongitude(double value)
         {
             // Same scaling and bit split as latitude.
-            long v = (long)(value / 180 / 31);
+            long v = (long)(value / 180 * Math.Pow(2, 31));
             int LSB = (int)(v & 0b0000011111111111);
             int MSB = (int)((v >> 11) & 0b00000000000011111111111111111111);
             return (MSB, LSB);
