@@ -30,7 +30,8 @@ namespace arinc429.Helpers
                 var src = ((string)value).ToCharArray()
                            .Select((p, i) => (i + 1) % 2 != 0 ?
                            $"{p}" : $"{p} ");
-                result = lastValidValue = string.Join(string.Empty, src).Trim();
+                result = string.Join(string.Empty, src).Trim();
+                lastValidValue = (string)value;
             }
             return result;
         }
@@ -59,10 +60,10 @@ namespace arinc429.Helpers
                     // defaulting.
                     maxvalue = int.TryParse(parametros[1], out intresult) ? intresult : 0;
 
-                    if (IsBinary(s))
+                    if (s.Length > 0 && IsBinary(s))
                     {
-                        // An empty string passes IsBinary, and Convert.ToInt32 on it throws; more
-                        // than 32 binary digits overflow.
+                        // An empty string passes IsBinary, so it is excluded before Convert.ToInt32;
+                        // more than 32 binary digits overflow.
                         intresult = System.Convert.ToInt32(s, 2);
                         // Left-pads to the field length, e.g. "101" with length 8 becomes
                         // "00000101".
