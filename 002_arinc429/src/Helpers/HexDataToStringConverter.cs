@@ -43,9 +43,8 @@ namespace arinc429.Helpers
                 // Padded to at least five characters so index 4 exists, e.g. "1A" becomes "0001A".
                 string intvalue = ((string)value).Replace(" ", string.Empty).ToUpper().PadLeft(5, '0');
 
-                // Only the fifth character is checked; the rest of the text is never validated as
-                // hex.
-                if(ushort.TryParse(intvalue[4].ToString(), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ushort num))
+                // The whole text must be hex; the fifth character is then parsed on its own.
+                if(IsHex(intvalue) && ushort.TryParse(intvalue[4].ToString(), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out ushort num))
                     {
                     // A fifth digit of F is replaced with E, e.g. "0001F" becomes "0001E".
                     if (num >= 0xf)
