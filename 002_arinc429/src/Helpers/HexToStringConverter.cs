@@ -61,11 +61,10 @@ namespace arinc429.Helpers
                     // bound of "255" is compared with the value of "FF".
                     maxvalue = (uint)(uint.TryParse(parametros[1], out intvalue) ? intvalue : 0);
 
-                    // The length check keeps an empty field out of ToUInt32; more than eight hex
-                    // digits overflow.
-                    if (s.Length > 0 && IsHex(s))
+                    // The length check keeps an empty field out of the parse; a value that does
+                    // not fit in eight hex digits is rejected.
+                    if (s.Length > 0 && IsHex(s) && uint.TryParse(s, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out intvalue))
                     {
-                        intvalue = System.Convert.ToUInt32(s, 16);
                         result = lastValidValue = intvalue >= minvalue && intvalue <= maxvalue ? s : lastValidValue;
                     }
                     else
