@@ -16,9 +16,12 @@ namespace arinc429.Helpers
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
             bool a = true;
-            // Parses with the current culture and throws on non-numeric input rather than
-            // returning an invalid result.
-            double v = double.Parse(value.ToString());
+            // Parses with the current culture and returns an invalid result on non-numeric input.
+            double v;
+            if (!double.TryParse(value?.ToString(), out v))
+            {
+                return new ValidationResult(false, "Please enter a numeric value.");
+            }
             double n;
             int rft, ddc, ddt;
 
