@@ -205,11 +205,10 @@ namespace arinc429
         }
 
         /// <summary>
-        /// This is async void, so callers cannot await it. Connect goes on to
-        /// IsPulseDefinitionCompletedAsync while this sequence is still sending commands. Any
-        /// exception here is not seen by the caller.
+        /// Callers await this sequence before checking IsPulseDefinitionCompletedAsync. Any
+        /// exception here is passed on to the caller.
         /// </summary>
-        private async void InitializeDevice()
+        private async Task InitializeDevice()
         {
             int serial = 0;
             // A new link starts with nothing left of the last one: no buffered bytes, and no pulse
@@ -313,9 +312,9 @@ namespace arinc429
                             {
                                 (openSuccess, notificationStatus, notificationMessage) = await EventHandlerForDevice.Current.OpenDeviceAsync(bleDeviceDisplay.DeviceInformation, bleDeviceDisplay.DeviceSelector);
                                 ntimes++;
-                                // Each failed BLE attempt blocks the UI thread for 6 s. Four
-                                // failures followed by a fifth try can take about 24 s or more.
-                                if (!openSuccess) { System.Threading.Thread.Sleep(6000); }
+                                // Each failed BLE attempt waits 6 s without blocking the UI thread.
+                                // Four failures followed by a fifth try can take about 24 s or more.
+                                if (!openSuccess) { await Task.Delay(6000); }
                             } while ((!openSuccess) && (ntimes <= 4));
                             // Success is judged from the handler's connection state and not from
                             // openSuccess. Initialization also needs all three characteristics to
@@ -328,12 +327,14 @@ namespace arinc429
                                                                            && App.DevAccess.BLEDevice.ReadCharacteristic != null
                                                                            && App.DevAccess.BLEDevice.WriteCharacteristic != null)
                                 {
-                                    InitializeDevice();
+                                    bool initialized;
+                                    try { await InitializeDevice(); initialized = await Setting.IsPulseDefinitionCompletedAsync(); }
+                                    catch (Exception) { initialized = false; }
 
                                     // This is the only outcome that is checked after
                                     // initialization. When it passes, the message from the last
                                     // open attempt is shown.
-                                    if (!await Setting.IsPulseDefinitionCompletedAsync())
+                                    if (!initialized)
                                     {
                                         notificationMessage = $"Initialization Failed";
                                         notificationStatus=NotifyType.ErrorMessage;
@@ -375,9 +376,11 @@ namespace arinc429
                                         // serial. On BLE, InitializeDevice sets it to 0 instead.
                                         App.DevAccess.SerialDevice.SetBitBang(1);
                                         App.SerialDeviceSelected= serialentry;
-                                        InitializeDevice();
+                                        bool initialized;
+                                        try { await InitializeDevice(); initialized = await Setting.IsPulseDefinitionCompletedAsync(); }
+                                        catch (Exception) { initialized = false; }
 
-                                        if (!await Setting.IsPulseDefinitionCompletedAsync())
+                                        if (!initialized)
                                         {
                                             notificationMessage = $"Initialization Failed";
                                             notificationStatus = NotifyType.ErrorMessage;
