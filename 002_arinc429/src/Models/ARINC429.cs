@@ -331,10 +331,12 @@ namespace arinc429.Models
                                         SetBinaryData();
                                     }
 
-                                    // Only a negative value changes SSM; zero or a positive entry
-                                    // leaves it as it was.
+                                    // A negative value sets SSM to 11. For BCD, zero or a positive
+                                    // entry clears a minus SSM; otherwise SSM is left as it was.
                                     if (val < 0)
                                         SSM = "11";
+                                    else if (_ssm == "11" && EngParameter != null && EngParameter.Data == eDataType.BCD)
+                                        SSM = "00";
                                 }
                                 break;
                         }
@@ -1225,11 +1227,11 @@ namespace arinc429.Models
         }
 
         /// <summary>
-        /// Also matches empty text and runs of any length.
+        /// Also matches runs of any length.
         /// </summary>
         private bool IsBinary(string text)
         {
-            Regex regex = new Regex(@"^[0-1]*$");
+            Regex regex = new Regex(@"^[0-1]+$");
             return regex.IsMatch(text);
         }
 
@@ -1635,7 +1637,7 @@ namespace arinc429.Models
                         if (EngParameter.SigBits > 5)
                         {
                             this._isdi = (byte)(dadaBCD & 0x3);
-                            result = ((dadaBCD >> 2) & (uint)0x3FFFF);
+                            result = ((dadaBCD >> 2) & (uint)0x7FFFF);
                         }
                         else
                         {
@@ -1656,7 +1658,7 @@ namespace arinc429.Models
                                     tmp = (~(tmp) + 1) | 0x10000000;
                                 }
 
-                                dadaBCD = tmp << (18 - (int)EngParameter.SigBits);
+                                dadaBCD = (tmp << (28 - (int)EngParameter.SigBits)) >> 10;
                             }
                         }
                         result = dadaBCD & 0x7FFFF;
@@ -1819,7 +1821,7 @@ namespace arinc429.Models
                                     // written directly, so the SDI and SISDI text keep their old
                                     // values.
                                     this._isdi = (byte)(dadaBCD & 0x3);
-                                    result = ((dadaBCD >> 2) & (uint)0x3FFFF);
+                                    result = ((dadaBCD >> 2) & (uint)0x7FFFF);
                                 }
                                 else
                                 {
