@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Windows.UI.Core;
 using Xceed.Wpf.Toolkit.Primitives;
 
 namespace arinc429.Views
@@ -265,7 +264,7 @@ namespace arinc429.Views
 
                 // This loop runs on a worker thread. The radio buttons, Source and SelectLabels
                 // are only touched inside this dispatcher delegate.
-                await this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new DispatchedHandler(async () =>
+                await await this.Dispatcher.InvokeAsync(async () =>
                 {
                     // These four lines keep the speed radios in step with Setting on every pass,
                     // so a speed change made elsewhere appears here.
@@ -337,7 +336,7 @@ namespace arinc429.Views
                     }
                     // This runs on every pass, even when no words were received.
                     await viewmodel.RemoveDeadLabels();
-                }));
+                }, DispatcherPriority.Normal);
                 Thread.Sleep(25);
             }
         }
