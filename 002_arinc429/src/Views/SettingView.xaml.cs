@@ -16,6 +16,7 @@ namespace arinc429.Views
     {
         private SettingViewModel viewmodel = new SettingViewModel();
         private MainWindow rootPage = MainWindow.Current;
+        private static bool isGetModeRunning = false;
 
         public SettingView()
         {
@@ -272,11 +273,14 @@ namespace arinc429.Views
         }
 
         /// <summary>
-        /// Polls the device mode every 500 ms. The loop has no exit, and each call starts a further
-        /// loop.
+        /// Polls the device mode every 500 ms. The loop has no exit; further calls while it runs
+        /// return at once.
         /// </summary>
         private async void GetMode()
         {
+            if (isGetModeRunning)
+                return;
+            isGetModeRunning = true;
             while (true)
             {
                 rootPage.NotifyUser("", NotifyType.StatusMessage);
@@ -296,7 +300,7 @@ namespace arinc429.Views
 
                     }
                 }
-                Thread.Sleep(500);
+                await Task.Delay(500);
             }
         }
 
@@ -344,7 +348,7 @@ namespace arinc429.Views
         }
         private async void EEPROM_Click(object sender, RoutedEventArgs e)
         {
-			bool okwriting = false;
+			bool okwriting = true;
             using (new WaitCursor())
             {
                 // Refreshes the memory image from the current settings before any word is taken
@@ -362,7 +366,7 @@ namespace arinc429.Views
                 foreach (eFPGAMapMemory fpgaMem in Enum.GetValues(typeof(eFPGAMapMemory)))
                 {
                     bool wasWriteOK = await WriteFPGAMemContent((int)fpgaMem, (int)Setting.FPGAMemory[(int)fpgaMem].Content);
-                    okwriting = okwriting || wasWriteOK;
+                    okwriting = okwriting && wasWriteOK;
                 }
 
             }
