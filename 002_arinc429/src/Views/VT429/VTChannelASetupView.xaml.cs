@@ -678,7 +678,7 @@ namespace arinc429.Views.VT429
                                 viewmodel.HiSpeedFreqVisible = Visibility.Visible;
                                 viewmodel.HiSpeedFreqTextVisible = Visibility.Hidden;
                                 short number1 = viewmodel.HiSpeedFreqText.Length > 0 ? Convert.ToInt16(viewmodel.HiSpeedFreqText) : Convert.ToInt16(HiSpeedFreqValue.Minimum);
-                                viewmodel.HISpeedFrequency = (Enumerable.Range(Convert.ToInt16(HiSpeedFreqValue.Minimum), Convert.ToInt16(HiSpeedFreqValue.Maximum)).Contains(number1)) ? number1 : ((number1 < Convert.ToInt16(HiSpeedFreqValue.Minimum)) ? Convert.ToInt16(HiSpeedFreqValue.Minimum) : Convert.ToInt16(HiSpeedFreqValue.Maximum));
+                                viewmodel.HISpeedFrequency = (number1 >= Convert.ToInt16(HiSpeedFreqValue.Minimum) && number1 <= Convert.ToInt16(HiSpeedFreqValue.Maximum)) ? number1 : ((number1 < Convert.ToInt16(HiSpeedFreqValue.Minimum)) ? Convert.ToInt16(HiSpeedFreqValue.Minimum) : Convert.ToInt16(HiSpeedFreqValue.Maximum));
                                 viewmodel.Editing = false;
                             }
                             viewmodel.HiSpeedFreqImageVisible = Visibility.Hidden;
@@ -783,7 +783,7 @@ namespace arinc429.Views.VT429
                                 viewmodel.DutyCycleVisible = Visibility.Visible;
                                 viewmodel.DutyCycleTextVisible = Visibility.Hidden;
                                 short number3 = viewmodel.DutyCycleText.Length > 0 ? Convert.ToInt16(viewmodel.DutyCycleText) : Convert.ToInt16(DutyCycleValue.Minimum);
-                                viewmodel.DutyCycle = (Enumerable.Range(Convert.ToInt16(DutyCycleValue.Minimum), Convert.ToInt16(DutyCycleValue.Maximum)).Contains(number3)) ? number3 : ((number3 < Convert.ToInt16(DutyCycleValue.Minimum)) ? Convert.ToInt16(DutyCycleValue.Minimum) : Convert.ToInt16(DutyCycleValue.Maximum));
+                                viewmodel.DutyCycle = (number3 >= Convert.ToInt16(DutyCycleValue.Minimum) && number3 <= Convert.ToInt16(DutyCycleValue.Maximum)) ? number3 : ((number3 < Convert.ToInt16(DutyCycleValue.Minimum)) ? Convert.ToInt16(DutyCycleValue.Minimum) : Convert.ToInt16(DutyCycleValue.Maximum));
                                 viewmodel.Editing = false;
                             }
                             viewmodel.DutyCycleImageVisible = Visibility.Hidden;
