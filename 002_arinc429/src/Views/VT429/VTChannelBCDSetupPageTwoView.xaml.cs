@@ -67,6 +67,7 @@ namespace arinc429.Views.VT429
             viewmodel.RxKillTimeSecImageVisible = Visibility.Hidden;
             viewmodel.HIBitPeriodImageVisible = Visibility.Hidden;
             viewmodel.LOBitPeriodImageVisible = Visibility.Hidden;
+            viewmodel.Editing = false;
             _backingup = true;
         }
 
