@@ -33,6 +33,9 @@ namespace arinc429
         /// </summary>
         public CancellationTokenSource LoopTokenSource;
 
+        private bool _closeRequested;
+        private bool _connectionClosed;
+
         public MainViewModel ViewModel = new MainViewModel();
 
         public MainWindow()
@@ -54,7 +57,8 @@ namespace arinc429
 
         public void Execute(object parameter)
         {
-            PageContainer.Navigate(new Uri("HomePage.xaml", UriKind.RelativeOrAbsolute));
+            PageHeader.Text = "Home";
+            PageContainer.Navigate(new Uri("/Views/HomePage.xaml", UriKind.RelativeOrAbsolute));
         }
 
         private void Scan_ClickOn(object sender, RoutedEventArgs e)
@@ -277,8 +281,8 @@ namespace arinc429
         }
 
         /// <summary>
-        /// This is async void, so callers cannot await it. Closing starts it and returns without
-        /// waiting for the device to close.
+        /// This is async void, so callers cannot await it. Closing cancels the close and starts it;
+        /// once the device is closed it closes the window again.
         /// </summary>
         private async void CloseConnection()
         {
@@ -310,6 +314,12 @@ namespace arinc429
                         break;
                 }
             }
+
+            if (_closeRequested)
+            {
+                _connectionClosed = true;
+                Dispatcher.BeginInvoke(new Action(Close));
+            }
         }
 
         /// <summary>
@@ -329,8 +339,12 @@ namespace arinc429
                     MessageBox.Show("Disconnect from device before clossing", Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                     e.Cancel = true;
                 }
-                else
+                else if (!_connectionClosed)
                 {
+                    e.Cancel = true;
+                    if (_closeRequested)
+                        return;
+                    _closeRequested = true;
                     if (TransmitterSetting.RunningLoop)
                     {
                         LoopTokenSource.Cancel();
