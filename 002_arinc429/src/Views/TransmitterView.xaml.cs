@@ -15,7 +15,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Xml;
 using System.Xml.Serialization;
-using Windows.UI.Core;
 
 namespace arinc429.Views
 {
@@ -801,8 +800,7 @@ namespace arinc429.Views
 
         /// <summary>
         /// Runs on the thread from StartParsing and polls every 25 ms until _done is set. All grid
-        /// work is posted to the dispatcher. Thread.Sleep paces only this thread, not the posted
-        /// work.
+        /// work is posted to the dispatcher, and each pass ends before the next one is posted.
         /// </summary>
         private async void AddNewItemToSource()
         {
@@ -811,7 +809,7 @@ namespace arinc429.Views
             {
                 if (_done) break;
                 else
-                    await Dispatcher.BeginInvoke(DispatcherPriority.Normal, new DispatchedHandler(async () =>
+                    await await Dispatcher.InvokeAsync(async () =>
                     {
                         rdLOFreq.IsChecked = Setting.RX1Speed == eFreqMode.LO;
                         rdHIFreq.IsChecked = Setting.RX1Speed == eFreqMode.HI;
@@ -864,7 +862,7 @@ namespace arinc429.Views
                                 }
                         // RemoveDeadLabels runs after each pass over the captured words.
                         await ((ReceiverViewModel)viewmodel.RxViewModel).RemoveDeadLabels();
-                    }));
+                    }, DispatcherPriority.Normal);
                 Thread.Sleep(25);
             }
         }

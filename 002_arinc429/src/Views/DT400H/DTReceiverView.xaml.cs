@@ -15,7 +15,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Thread = System.Threading.Thread;
-using WinUIcore = Windows.UI.Core;
 
 namespace arinc429.Views.DT400H
 {
@@ -514,7 +513,7 @@ namespace arinc429.Views.DT400H
                 if (_done)
                     break;
                 //
-                await this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new WinUIcore.DispatchedHandler(async () =>
+                await await this.Dispatcher.InvokeAsync(async () =>
                 {
                     if (App.DevAccess.CDARINC429.Count > 0)
                     {
@@ -617,7 +616,7 @@ namespace arinc429.Views.DT400H
                         viewmodel.RCV2GridVisibility = viewmodel.RCV2Source.Count > 0 ? Visibility.Visible : Visibility.Collapsed;
                         viewmodel.RCV2NDPVisibility = viewmodel.RCV2Source.Count > 0 ? Visibility.Collapsed : Visibility.Visible;
                     }
-                }));
+                }, DispatcherPriority.Normal);
                 //
                 Thread.Sleep(25);
             }
