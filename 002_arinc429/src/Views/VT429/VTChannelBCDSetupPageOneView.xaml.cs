@@ -657,7 +657,7 @@ namespace arinc429.Views.VT429
                                 this.viewmodel.TxClockValueTextVisible = Visibility.Hidden;
 
                                 Int16 _txclock = (this.viewmodel.TxClockValueText.Length > 0) ? Convert.ToInt16(this.viewmodel.TxClockValueText) : (Int16)this.TxClockValue.Minimum.Value;
-                                this.viewmodel.TxClock = Enumerable.Range(this.TxClockValue.Minimum.Value, this.TxClockValue.Maximum.Value).Contains(_txclock) ? _txclock : (_txclock >= this.TxClockValue.Minimum.Value) ? this.TxClockValue.Maximum.Value : this.TxClockValue.Minimum.Value;
+                                this.viewmodel.TxClock = (_txclock >= this.TxClockValue.Minimum.Value && _txclock <= this.TxClockValue.Maximum.Value) ? _txclock : (_txclock >= this.TxClockValue.Minimum.Value) ? this.TxClockValue.Maximum.Value : this.TxClockValue.Minimum.Value;
                                 this.viewmodel.Editing = false;
                             }
                             this.viewmodel.TxClockValueImageVisible = Visibility.Hidden;
