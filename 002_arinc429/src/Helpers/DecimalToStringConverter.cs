@@ -30,7 +30,8 @@ namespace arinc429.Helpers
                 var src = ((string)value).ToCharArray()
                            .Select((p, i) => (i + 1) % 2 != 0 ? $"{p}" : $"{p} ");
 
-                result = lastValidValue = string.Join(string.Empty, src).Trim();
+                result = string.Join(string.Empty, src).Trim();
+                lastValidValue = (string)value;
             }
             else
             {

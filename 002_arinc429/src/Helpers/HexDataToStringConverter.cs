@@ -29,7 +29,8 @@ namespace arinc429.Helpers
                            .Select((p, i) => (i + 1) % 2 != 0 ?
                            $"{p}" : $"{p} ");
                 // Padding is applied after spacing, so the zeros are added to the spaced string.
-                result = lastValidValue = string.Join(string.Empty, src).Trim().PadLeft(length, '0');
+                result = string.Join(string.Empty, src).Trim().PadLeft(length, '0');
+                lastValidValue = (string)value;
             }
             return result;
         }

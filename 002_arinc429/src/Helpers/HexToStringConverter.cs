@@ -30,7 +30,8 @@ namespace arinc429.Helpers
                 var src = ((string)value).ToCharArray()
                            .Select((p, i) => (i + 1) % 2 != 0 ?
                            $"{p}" : $"{p} ");
-                result = lastValidValue = string.Join(string.Empty, src).Trim().PadLeft(length, '0');
+                result = string.Join(string.Empty, src).Trim().PadLeft(length, '0');
+                lastValidValue = (string)value;
             }
             return result;
         }
