@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
@@ -36,6 +37,11 @@ namespace arinc429.Tests
             Assert.Equal(0x12345u, received.IData);
             Assert.Equal("1", received.Parity);
             Assert.Equal(word, received.GetArinc429());
+
+            // A cleared bit cell is refused; the bit and the word keep their value.
+            row.Bit11 = "";
+            Assert.Equal("0", row.Bit11);
+            Assert.Equal(word, row.GetArinc429());
         }
 
         private static ARINC429 Row(string label, ushort value, eEquipement equipment, string engdata)
@@ -67,6 +73,25 @@ namespace arinc429.Tests
             ARINC429 outside = Row("001", 1, eEquipement.E002, "9000");
             Assert.Equal("7999.9", outside.EngData);
             Assert.True(outside.OutOfRange);
+
+            // A minus sign is dropped again when a positive value follows it.
+            row.EngData = "-12.5";
+            Assert.Equal("11", row.SSM);
+            row.EngData = "12.5";
+            Assert.Equal("00", row.SSM);
+            Assert.Equal("0012.5", row.EngData);
+
+            // The largest BCD value does not depend on the machine's decimal separator.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("es-ES");
+                Assert.Equal(0x79999u, Row("001", 1, eEquipement.E002, "9000").IData);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
