@@ -84,7 +84,6 @@ namespace arinc429.Views.VT429
                     var val = Enum.Parse(typeof(eIMMResponseModeProperties), e.PropertyName);
                     if (val is eIMMResponseModeProperties && (eIMMResponseModeProperties)val == eIMMResponseModeProperties.RemoveACKNAKLabel)
                     {
-                        //Issue 23/05/2024 6.3.2.4.1.5.5.2 Test Step 78
                         if (viewmodel.RemoveACKNAKLabel == 
                             viewmodel.LabelReqACKNAK)
                         {
@@ -104,7 +103,6 @@ namespace arinc429.Views.VT429
         /// </summary>
         private void Grid_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            //Issue 02/05/2024 6.3.2.4.1.5.5.2 Test Step 12
             if (e.Key == Key.Tab)
             {
                 e.Handled = true;
