@@ -87,7 +87,7 @@ namespace arinc429.Helpers
             {
                 // The cast through bool? maps a null property value to false. The key itself must
                 // be present in Properties, and a non-null value must be a bool.
-                return (bool)((bool?)Properties["System.Devices.Aep.IsConnected"]==true);
+                return (bool?)Properties["System.Devices.Aep.IsConnected"]==true;
             }
         }
 

@@ -57,10 +57,10 @@ namespace arinc429.Helpers
                 {
 
                     parametros = parametros[1].Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
-                    minvalue = (uint)(uint.TryParse(parametros[0], out intvalue) ? intvalue : 0);
+                    minvalue = uint.TryParse(parametros[0], out intvalue) ? intvalue : 0;
                     // Bounds are parsed as decimal text, while the input is read as hex, e.g. a
                     // bound of "255" is compared with the value of "FF".
-                    maxvalue = (uint)(uint.TryParse(parametros[1], out intvalue) ? intvalue : 0);
+                    maxvalue = uint.TryParse(parametros[1], out intvalue) ? intvalue : 0;
 
                     // The length check keeps an empty field out of the parse; a value that does
                     // not fit in eight hex digits is rejected.

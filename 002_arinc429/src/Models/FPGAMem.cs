@@ -154,7 +154,7 @@ namespace arinc429.Models
                         // 00003 (Hex size 2)
                         if (_addresscontent != -1)
                         {
-                            _fieldvalue = (double)(_addresscontent / 1000.0);
+                            _fieldvalue = (_addresscontent / 1000.0);
                         }
                         break;
                     case 12:
