@@ -140,11 +140,15 @@ namespace arinc429.Tests
             Assert.True(await Setting.WasFPGAMemoryAddressReceived((byte)eFPGAMemoryFunction.ProgramUFMCFM));
             Assert.Equal(before, Setting.FPGAMemory[(int)eFPGAMapMemory.ProductKey1]?.Content ?? -1);
 
-            // An echo that carries another word is no word written.
+            // An echo that carries another word is no word written, and the wait spins no more
+            // once it gives up.
             Setting.ACKFPGAMemory = false;
             data[7] = 0x02;
             device.Dispatch(data);
             Assert.False(await Setting.WasFPGSMemoryWritten());
+            var cpu = System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime;
+            await Task.Delay(500);
+            Assert.True(System.Diagnostics.Process.GetCurrentProcess().TotalProcessorTime - cpu < System.TimeSpan.FromMilliseconds(250));
         }
 
         [Fact]

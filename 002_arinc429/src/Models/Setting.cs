@@ -1181,13 +1181,13 @@ namespace arinc429.Models
 		/// <summary>
 		/// Polls both level acknowledgements every 100 ms for up to 10 s and reports whichever
 		/// state holds when the first task ends. The flags are never cleared here, so the caller
-		/// must reset them before sending, or a stale true returns at once. The token is never
-		/// cancelled, so the poll itself ends only when both flags are set.
+		/// must reset them before sending, or a stale true returns at once. The token is
+		/// cancelled at the timeout, so the poll ends then too.
 		/// </summary>
 		public static async Task<bool> IsPulseDefinitionCompletedAsync()
 		{
-			var ct = new System.Threading.CancellationToken();
 			int timeout = 10000;
+			var ct = new System.Threading.CancellationTokenSource(timeout).Token;
 			await Task.WhenAny(Task.Run(async () =>
 				{
 					while (!_ackhighlevel || !_acklowlevel)
@@ -1205,8 +1205,8 @@ namespace arinc429.Models
 
 		public static async Task<bool> IsGetModedAsync()
 		{
-			var ct = new System.Threading.CancellationToken();
 			int timeout = 10000;
+			var ct = new System.Threading.CancellationTokenSource(timeout).Token;
 			await Task.WhenAny(Task.Run(async () =>
 			{
 				while (!_ackmode)
@@ -1227,8 +1227,8 @@ namespace arinc429.Models
 		/// </summary>
 		public static async Task<bool> IsGetVersionsAsync()
 		{
-			var ct = new System.Threading.CancellationToken();
 			int timeout = 10000;
+			var ct = new System.Threading.CancellationTokenSource(timeout).Token;
 			await Task.WhenAny(Task.Run(async () =>
 			{
 				while (!_ackmode)
@@ -1250,8 +1250,8 @@ namespace arinc429.Models
 		/// </summary>
 		public static async Task<bool> WasFPGSMemoryWritten()
 		{
-			var ct = new System.Threading.CancellationToken();
 			int timeout = 100;
+			var ct = new System.Threading.CancellationTokenSource(timeout).Token;
 			await Task.WhenAny(Task.Run(async () =>
 				{
 					while (!_ackfpgamem || (_sendchksumfpgamem != _rcvchksumfpgamem))
@@ -1272,8 +1272,8 @@ namespace arinc429.Models
 		/// </summary>
 		public static async Task<bool> WasFPGAMemoryAddressReceived(byte cmd)
 		{
-			var ct = new System.Threading.CancellationToken();
 			int timeout = 500;
+			var ct = new System.Threading.CancellationTokenSource(timeout).Token;
 			await Task.WhenAny(Task.Run(async () =>
 				{
 					while (!_ackfpgamem || (cmd != _ackfpgacmd))
