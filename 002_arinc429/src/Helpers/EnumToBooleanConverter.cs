@@ -32,10 +32,9 @@ namespace arinc429.Helpers
             System.Globalization.CultureInfo culture)
         {
             var enumString = parameter as string;
-            // Returns the named member whatever the incoming value, so an unchecked button also
-            // writes this member back.
+            // Only a checked button writes its member back; an unchecked one leaves the source.
             if (enumString != null)
-                return Enum.Parse(EnumType, enumString);
+                return value is bool isChecked && isChecked ? Enum.Parse(EnumType, enumString) : Binding.DoNothing;
             throw new ArgumentException("parameter must be an Enum name!");
         }
 

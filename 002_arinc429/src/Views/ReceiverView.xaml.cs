@@ -226,11 +226,9 @@ namespace arinc429.Views
         }
         private void DataGrid_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
         {
-            var dataGrid = (DataGrid)sender;
             // Editing the Label cell of the "Add" row sets AddingNewlabel.
             // HandleEventPropertyOnChanged then adds the entry once an octal label has been typed.
-            // This line assumes SelectedIndex points at the row being edited.
-            if (e.Column.Header.ToString().Contains("Label") && viewmodel.SelectLabels[dataGrid.SelectedIndex].Label.Contains("Add"))
+            if (e.Column.Header.ToString().Contains("Label") && ((ARINC429)e.Row.Item).Label.Contains("Add"))
                 viewmodel.AddingNewlabel = true;
             else
                 viewmodel.AddingNewlabel = false;

@@ -790,8 +790,7 @@ namespace arinc429.Views
 
         private void RXDataGrid_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
         {
-            DataGrid dg = (DataGrid)sender;
-            ((ReceiverViewModel)viewmodel.RxViewModel).AddingNewlabel = (e.Column.Header.ToString().Contains("Label") && ((ReceiverViewModel)viewmodel.RxViewModel).SelectLabels[dg.SelectedIndex].Label.Contains("Add"));
+            ((ReceiverViewModel)viewmodel.RxViewModel).AddingNewlabel = (e.Column.Header.ToString().Contains("Label") && ((ARINC429)e.Row.Item).Label.Contains("Add"));
         }
 
         private void RxrdAllLabels_Checked(object sender, RoutedEventArgs e) { }

@@ -496,12 +496,10 @@ namespace arinc429.Views.DT400H
 
         private void XMTGrid_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
         {
-            DataGrid grid = (DataGrid)sender;
             // The add-new-label state turns on only when editing starts in the Label column of a
-            // row whose label contains "...". Editing any other cell clears it. SelectedIndex is
-            // assumed to point at the row being edited.
+            // row whose label contains "...". Editing any other cell clears it.
             viewmodel.AddingNewlabel = e.Column.Header.ToString().Contains("Label") &&
-                                       viewmodel.XMTSource[grid.SelectedIndex].Label.Contains("...");
+                                       ((ARINC429)e.Row.Item).Label.Contains("...");
         }
 
         private async void AddNewItemToSource()
