@@ -34,7 +34,7 @@ namespace arinc429.Helpers
             var enumString = parameter as string;
             // Only a checked button writes its member back; an unchecked one leaves the source.
             if (enumString != null)
-                return value is bool isChecked && isChecked ? Enum.Parse(EnumType, enumString) : Binding.DoNothing;
+                return value is true ? Enum.Parse(EnumType, enumString) : Binding.DoNothing;
             throw new ArgumentException("parameter must be an Enum name!");
         }
 
